@@ -1,0 +1,9 @@
+/// <summary>
+/// Axis restriction; None leaves both axes free.
+/// </summary>
+public enum Constraints
+{
+    None,
+    Horizontal,
+    Vertical
+}

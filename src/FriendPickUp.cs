@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class FriendPickUp : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	/// <summary>
+	/// Destroys itself after counting, so each friend is counted once even if several player
+	/// colliders enter.
+	/// </summary>
+	void OnTriggerEnter2D(Collider2D other){
+		if(other.gameObject.tag == "Player"){
+			GameObject MainCamera = GameObject.Find ("Main Camera");
+			
+			CameraFollow cameraScript = (CameraFollow)MainCamera.GetComponent(typeof(CameraFollow));
+			cameraScript.AddFriendPickUp();
+			
+			Destroy(this.gameObject);
+		}
+	}
+}

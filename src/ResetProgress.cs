@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class ResetProgress : MonoBehaviour 
+{
+	private TouchController cs;
+	
+	void Start () 
+	{
+		if(GetComponent<TouchController>())
+		{
+			cs = GetComponent<TouchController>();
+		}
+		else
+		{
+			Debug.LogError("Cutscene gameobject needs CF touchcontroller!");
+		}
+	}
+	
+	void Update () 
+	{
+		//fair warning - this is going to reset all your progress
+		if(cs.GetButtonDown("ResetProgress")) 
+		{
+			// Deletes every PlayerPrefs key, not only level progress, and it cannot be undone.
+			PlayerPrefs.DeleteAll();
+		}
+	}
+}
