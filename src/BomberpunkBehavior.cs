@@ -175,7 +175,7 @@ public class BomberpunkBehavior : MonoBehaviour {
 				animator.SetTrigger ("Shake");
 			}
 			// if the bomberpunk is shaking, the player is hit again and not cloud form, it dies
-			else if (state == CritterState.Shaking && PlayerControl.instance.currentState == PlayerControl.State.Normal) {
+			else if (state == CritterState.Shaking && PlayerControl.instance.currentState == PlayerControl.State.Water) {
 				Die();
 			}
 			// if the bomberpunk is shaking and player is hit as ice, it explodes

@@ -308,7 +308,7 @@ public class Boss : MonoBehaviour {
                 AudioManager.Instance.SoundSource.PlayOneShot(woodBreakSound);
                 woodBars.SetActive(false);
             }
-        } else if (PlayerControl.instance.currentState == PlayerControl.State.Normal) {
+        } else if (PlayerControl.instance.currentState == PlayerControl.State.Water) {
             animator.SetTrigger("Hurt");
             AudioManager.Instance.SoundSource.PlayOneShot(hurtSound);
             Health--;

@@ -69,7 +69,7 @@ public class BuildRobot : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D other) {
         if (other.transform.tag == "Player") {
-            if (playerControl.currentState == PlayerControl.State.Normal) {
+            if (playerControl.currentState == PlayerControl.State.Water) {
                 Die();
             }
         }
@@ -80,7 +80,7 @@ public class BuildRobot : MonoBehaviour {
     }
 
     void Die() {
-        if (crashSound && GameSettings.SoundsEnabled) {
+        if (crashSound && Volume.SoundEnabled) {
             AudioSource.PlayClipAtPoint(crashSound, transform.position, 1.0f);
         }
 

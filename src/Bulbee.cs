@@ -1,5 +1,4 @@
 using System.Collections;
-using SnorlaxTerroristBehavior;
 using UnityEngine;
 
 /// <summary>
@@ -23,7 +22,7 @@ public class Bulbee : MonoBehaviour
     }
 
     [HideInInspector] public BulbeeState State;
-    public event EnemyDied BulbeeDied;
+    public event SnorlaxTerroristBehavior.EnemyDied BulbeeDied;
 
     private AudioSource audio3D;
     private Animator animator;

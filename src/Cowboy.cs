@@ -126,20 +126,20 @@ public class Cowboy : MonoBehaviour
         float pointX = (direction > 0) ? bodyCollider.bounds.max.x : bodyCollider.bounds.min.x;
         if (!frontSide)
             pointX = (direction < 0) ? bodyCollider.bounds.max.x : bodyCollider.bounds.min.x;
+        // The back corner casts backwards, away from the body.
+        float castDirection = frontSide ? direction : -direction;
 
         Vector2 rayPoint = new Vector2(pointX, bodyCollider.bounds.min.y);
-        Debug.DrawLine(rayPoint, new Vector2(rayPoint.x + rayLength * direction, rayPoint.y), Color.green, Time.deltaTime);
+        Debug.DrawLine(rayPoint, new Vector2(rayPoint.x + rayLength * castDirection, rayPoint.y), Color.green, Time.deltaTime);
         
         // check lower part
-        if (Physics2D.Raycast(rayPoint, Vector2.right * direction, rayLength, groundLayer))
+        if (Physics2D.Raycast(rayPoint, Vector2.right * castDirection, rayLength, groundLayer))
             return true;
         
         // check upper part
         rayPoint.y = bodyCollider.bounds.max.y;
-        Debug.DrawLine(rayPoint, new Vector2(rayPoint.x + rayLength * direction, rayPoint.y), Color.green, Time.deltaTime);
-        // Both rays still point along the facing direction, even when the back corner is passed
-        // in.
-        return Physics2D.Raycast(rayPoint, Vector2.right * direction, rayLength, groundLayer);
+        Debug.DrawLine(rayPoint, new Vector2(rayPoint.x + rayLength * castDirection, rayPoint.y), Color.green, Time.deltaTime);
+        return Physics2D.Raycast(rayPoint, Vector2.right * castDirection, rayLength, groundLayer);
     }  
     
     private IEnumerator WaitAndTurn()

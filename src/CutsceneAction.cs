@@ -72,8 +72,8 @@ public class CutsceneAction : MonoBehaviour {
 
 	//Zoom to an object
 	private IEnumerator Zoom() {
-		// Ends on the x distance only, within 0.2 of the target's x.
-		while(Mathf.Abs(zoomTarget.transform.position.x - Camera.main.transform.position.x) > 0.2f) {
+		// Ends on the x distance only, within 0.2 of the target's x plus the offset.
+		while(Mathf.Abs(zoomTarget.transform.position.x + zoomOffset.x - Camera.main.transform.position.x) > 0.2f) {
 			// Covers deltaTime*zoomSpeed of the remaining gap each frame, so it eases out. With
 			// speed 2 at 60 fps that is about 3.3 % per frame.
 			float x = Mathf.Lerp(Camera.main.transform.position.x, zoomTarget.transform.position.x + zoomOffset.x, Time.deltaTime * zoomSpeed);

@@ -64,7 +64,7 @@ public class Death : MonoBehaviour {
 		//shatter liquid
 		if(GetComponent<LiquidMovement>())
 		{
-			if(liquidDeathSound && GameSettings.SoundsEnabled)
+			if(liquidDeathSound && Volume.SoundEnabled)
 				AudioSource.PlayClipAtPoint (liquidDeathSound, transform.position, 1f);
 
 			// The jelly is snapped onto this transform and its centre made kinematic, so the
@@ -79,7 +79,7 @@ public class Death : MonoBehaviour {
 		//shatter ice
 		if(GetComponent<IceMovement>())
 		{
-			if(iceDeathSound && GameSettings.SoundsEnabled)
+			if(iceDeathSound && Volume.SoundEnabled)
 				AudioSource.PlayClipAtPoint (iceDeathSound, transform.position, 1f);
 
 			GetComponent<IceMovement>().GetComponent<Renderer>().enabled = false;
@@ -88,7 +88,7 @@ public class Death : MonoBehaviour {
 		}
 
 		//paff, nothing left!
-		if(GetComponent<CloudMovement>())
+		if(GetComponent<Whisper>())
 		{
 			// Layer 8 stops colliding with layers 0 and 2 until Update restores them after
 			// respawn.
@@ -98,15 +98,15 @@ public class Death : MonoBehaviour {
 			if(cloudDeathParticles)
 				Instantiate (cloudDeathParticles, transform.position, Quaternion.identity);
 
-			if(cloudDeathSound && GameSettings.SoundsEnabled)
+			if(cloudDeathSound && Volume.SoundEnabled)
 				AudioSource.PlayClipAtPoint (cloudDeathSound, transform.position, 1f);
 
-			GetComponent<CloudMovement>().GetComponent<Renderer>().enabled = false;
-			GetComponent<CloudMovement>().GetComponent<Rigidbody2D>().isKinematic = true;
+			GetComponent<Whisper>().GetComponent<Renderer>().enabled = false;
+			GetComponent<Whisper>().GetComponent<Rigidbody2D>().isKinematic = true;
 		}
 
 		// Only jelly and cloud drop a held item; ice is left out.
-		if(GetComponent<LiquidMovement>() || GetComponent<CloudMovement>())
+		if(GetComponent<LiquidMovement>() || GetComponent<Whisper>())
 		{
 			if(GetComponent<Grab>().hasAlreadyAnObject)
 			{

@@ -54,22 +54,19 @@ public class EasingMovement : MonoBehaviour {
 					switch (moveDirection) 
 						{
 							case MoveDirection.UP:
-								// ONCE passes Time.realtimeSinceStartup as elapsed time rather
-								// than loopTimer, so it is measured from application start and
-								// ignores Time.timeScale.
-								easingVector.y = Easing.BounceEaseOut(Time.realtimeSinceStartup, startPoint.y, moveDistance, movementDuration);
+								easingVector.y = Easing.BounceEaseOut(loopTimer, startPoint.y, moveDistance, movementDuration);
 								transform.position = new Vector2(transform.position.x, easingVector.y);
 								break;
 							case MoveDirection.DOWN:
-								easingVector.y = Easing.BounceEaseOut(Time.realtimeSinceStartup, startPoint.y, -moveDistance, movementDuration);
+								easingVector.y = Easing.BounceEaseOut(loopTimer, startPoint.y, -moveDistance, movementDuration);
 								transform.position = new Vector2(transform.position.x, easingVector.y);
 								break;
 							case MoveDirection.LEFT:
-								easingVector.x = Easing.BounceEaseOut(Time.realtimeSinceStartup, startPoint.x, -moveDistance, movementDuration);
+								easingVector.x = Easing.BounceEaseOut(loopTimer, startPoint.x, -moveDistance, movementDuration);
 								transform.position = new Vector2(easingVector.x, transform.position.y);
 								break;
 							case MoveDirection.RIGHT:
-								easingVector.x = Easing.BounceEaseOut(Time.realtimeSinceStartup, startPoint.x, moveDistance, movementDuration);
+								easingVector.x = Easing.BounceEaseOut(loopTimer, startPoint.x, moveDistance, movementDuration);
 								transform.position = new Vector2(easingVector.x, transform.position.y);
 								break;
 						}

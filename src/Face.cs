@@ -33,5 +33,6 @@ public class Face : MonoBehaviour {
 
 	public void Kill () {
 		GetComponent<SpriteRenderer>().sprite = dead;
+		CancelInvoke();
 	}
 }

@@ -76,7 +76,7 @@ public class FlyingRobot : MonoBehaviour {
     private void Die()
     {
         //Sound Effect
-        if (crashSound && GameSettings.SoundsEnabled)
+        if (crashSound && Volume.SoundEnabled)
         {
             AudioSource.PlayClipAtPoint(crashSound, transform.position, 1);
         }

@@ -26,7 +26,7 @@ public class GameAnalyticsSoomla : MonoBehaviour {
 
         MarketItem item = purchaseType.MarketItem;
 
-        if (pvi.ItemId == "currency_pack_starcoins_150")
+        if (pvi.ItemId == "starcoins_150")
         {
             // Prices are sent multiplied by 100, so a price of 1.99 becomes 199.
             Seeds.Instance.RecordSeedsIAPEvent(pvi.ItemId, item.Price * 100);          

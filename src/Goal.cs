@@ -68,6 +68,8 @@ public class Goal : MonoBehaviour {
 			// again.
 			if(targetToDestroy)
 			{
+				if(!Camera.main.GetComponent<Inventory>().HasItemWithName(NeededItemName))
+					return;
 				Camera.main.GetComponent<Inventory>().RemoveItemWithName(NeededItemName);
 				Destroy(targetToDestroy);
 			}
@@ -116,7 +118,7 @@ public class Goal : MonoBehaviour {
 						{
 							player.GetComponent<LiquidMovement>().m_JellySprite.SetKinematic(true,false);
 						}
-						else if(player.GetComponent<CloudMovement>())
+						else if(player.GetComponent<Whisper>())
 						{
 							
 							player.GetComponent<Rigidbody2D>().isKinematic = true;

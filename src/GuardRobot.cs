@@ -140,7 +140,7 @@ public class GuardRobot : MonoBehaviour
     private void Die()
     {
         //Sound Effect
-        if (crashSound && GameSettings.SoundsEnabled)
+        if (crashSound && Volume.SoundEnabled)
         {
             AudioSource.PlayClipAtPoint(crashSound, transform.position, 1);
         }

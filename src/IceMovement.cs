@@ -117,8 +117,6 @@ public class IceMovement : MonoBehaviour {
             GetComponent<Rigidbody2D>().AddTorque(rot);
         }
         
-        // EndMid is only set inside DebugLinecasts, so with debug drawing off the ray ends at the
-        // zero vector.
         isGrounded = CheckIfGrounded(linecastDebugDraw);
         if (isGrounded)
         {
@@ -172,6 +170,7 @@ public class IceMovement : MonoBehaviour {
 
     bool CheckIfGrounded(bool debugEnabled)
     {
+        EndMid = new Vector2(transform.position.x, transform.position.y - 0.55f);
         bool mid = Physics2D.Linecast(transform.position, EndMid, m_GroundLayer);
 
         if (mid)

@@ -198,7 +198,7 @@ public class LevelSelection : MonoBehaviour {
 				premiumUnlockShown = true;
 				// Premium auto-unlocks only the first locked level, and only once the level before
 				// it has stars; reads index i - 1, so level 0 must never be locked here.
-				if(currentPlanet.Levels[i - 1].StarScore != LevelStarScore.None) {
+				if(currentPlanet.Levels[i - 1].StarScore != Level.StarScoreEnum.None) {
 					currentPlanet.Levels[i].Unlock();
 					levelButtonScripts[i].SetLocked(currentPlanet.Levels[i].IsLocked, false);
 				}

@@ -18,6 +18,7 @@ public class MainMenu : MonoBehaviour {
 	#region public method
 	// Use this for initialization
 	void Start() {
+		Soomla.Store.SoomlaStore.Initialize(new StoreGoods());
 		versionText.text = "Version " + Application.version;
 		CameraFade.StartAlphaFade(Color.black, true, 1f, 0f);
 	}

@@ -61,14 +61,14 @@ public class MatterReader : Engine {
 	private void OnTriggerEnter2D(Collider2D other)
 	{
 		if(laserReader || other.transform.tag!="Player" || (PlayerControl.instance.currentState!=CorrectState) 
-		   || (PlayerControl.instance.currentState==PlayerControl.State.Fluid && other.name!="Water Central Ref Point"))
+		   || (PlayerControl.instance.currentState==PlayerControl.State.Water && other.name!="Water Central Ref Point"))
 			return;
 		StartCoroutine(Read());
 	}
 
 	private void OnTriggerExit2D(Collider2D other)
 	{
-		if(laserReader || other.transform.tag!="Player" || (PlayerControl.instance.currentState==PlayerControl.State.Fluid && other.name!="Water Central Ref Point"))
+		if(laserReader || other.transform.tag!="Player" || (PlayerControl.instance.currentState==PlayerControl.State.Water && other.name!="Water Central Ref Point"))
 			return;
 		StopAllCoroutines();
 		EngineAnimation.SetBool("IsReading", false);

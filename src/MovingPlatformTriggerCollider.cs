@@ -50,7 +50,7 @@ public class MovingPlatformTriggerCollider : MonoBehaviour {
 	void OnTriggerEnter2D (Collider2D other) 
 	{
 		if (!movePlayerWithPlatform || (other.gameObject.tag != "Player") || (oldParent)) return;
-		if (PlayerControl.instance.currentState == PlayerControl.State.Fluid &&
+		if (PlayerControl.instance.currentState == PlayerControl.State.Water &&
 		    other.gameObject.name != "Water Central Ref Point")
 			return;
 		oldParent = other.transform.parent;
@@ -60,7 +60,7 @@ public class MovingPlatformTriggerCollider : MonoBehaviour {
 	void OnTriggerExit2D (Collider2D other)
 	{
 		if (!movePlayerWithPlatform || (other.gameObject.tag != "Player") || (!oldParent)) return;
-		if (PlayerControl.instance.currentState == PlayerControl.State.Fluid &&
+		if (PlayerControl.instance.currentState == PlayerControl.State.Water &&
 		    other.gameObject.name != "Water Central Ref Point")
 			return;
 		PlayerControl.instance.CurrentCharControl.SetParent(oldParent);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Planet 1 is always open. Other planets read the key "NewPlanet" plus the number, e.g.
-/// "NewPlanet2", and any saved integer there means Open.
+/// "NewPlanet2", where the saved integer is their PlanetLockedState.
 /// </summary>
 public class Planet : SoM.ILockable
 {
@@ -35,7 +35,7 @@ public class Planet : SoM.ILockable
 
 	public bool IsLocked {
 		get {
-			return false;
+			return lockedState != SoM.PlanetLockedState.Open;
 		}
 	}
 
@@ -88,7 +88,7 @@ public class Planet : SoM.ILockable
 
 	public bool CanUnlock 
 	{
-		get { return true; }
+		get { return lockedState == SoM.PlanetLockedState.Unlockable || lockedState == SoM.PlanetLockedState.UnlockablePopupShown; }
 		// An unlockable planet whose popup was already shown keeps that state, so the popup isn't
 		// offered again.
 		set { if (value && lockedState == SoM.PlanetLockedState.UnlockablePopupShown)
@@ -135,7 +135,7 @@ public class Planet : SoM.ILockable
 		if (!int.TryParse (value, out intValue))
 			return;
 
-		lockedState = SoM.PlanetLockedState.Open;
+		lockedState = (SoM.PlanetLockedState)intValue;
 	}
 
 	private void SaveData()
@@ -160,7 +160,7 @@ public class Planet : SoM.ILockable
 		if (!CanUnlock || StoreGoods.SolarCoins.GetBalance() < UnlockPrice) 
 		{
 			if (!Stamina.IsPremiumMode)
-				return true;
+				return false;
 		}
 		
 		if (!Stamina.IsPremiumMode)

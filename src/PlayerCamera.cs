@@ -130,7 +130,8 @@ public class PlayerCamera : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		Instance = null;
+		if(Instance == this)
+			Instance = null;
 
 		PlayerControl.instance.OnPlayerDied -= CancelPause;
 	}

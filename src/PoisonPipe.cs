@@ -112,8 +112,8 @@ public class PoisonPipe : MonoBehaviour {
 		}
 		yield return new WaitForSeconds(breakDuration);
 		
+		isSpraying = false;
 		if(IsLooping)
 			StartCoroutine("WaterStream");
-		isSpraying = false;
 	}
 }

@@ -15,7 +15,7 @@ public class Treasure : MonoBehaviour {
                 Instantiate(pickUpParticles, transform.position, Quaternion.identity);
             }
             // Sound plays only when sounds are enabled and is positioned at the treasure.
-            if (pickUpSound && GameSettings.SoundsEnabled)
+            if (pickUpSound && Volume.SoundEnabled)
             {
                 AudioSource.PlayClipAtPoint(pickUpSound, transform.position);
             }

@@ -59,7 +59,7 @@ public class Water : MonoBehaviour
     {
         playerInWater = true;
 
-        if (lastState == PlayerControl.State.Normal)
+        if (lastState == PlayerControl.State.Water)
         {
             origDrag = PlayerControl.instance.JellySprite.Drag;
             PlayerControl.instance.JellySprite.Drag = drag;
@@ -78,9 +78,11 @@ public class Water : MonoBehaviour
 
     void UnsetWaterResistance()
     {
+        if (!playerInWater)
+            return;
         playerInWater = false;
 
-        if (lastState == PlayerControl.State.Normal)
+        if (lastState == PlayerControl.State.Water)
         {
             PlayerControl.instance.JellySprite.Drag = origDrag;
             PlayerControl.instance.JellySprite.m_GravityScale = 1;
@@ -96,7 +98,7 @@ public class Water : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
         if (other.gameObject.tag != "Player" || playerInWater
-                || (PlayerControl.instance.currentState == PlayerControl.State.Normal && other.gameObject.name != "Water Central Ref Point"))
+                || (PlayerControl.instance.currentState == PlayerControl.State.Water && other.gameObject.name != "Water Central Ref Point"))
             return;
 
         playerDamageReg.HeatTime = 0;
@@ -119,24 +121,24 @@ public class Water : MonoBehaviour
         }
         SetWaterResistance();
         
-        if (PlayerControl.instance.currentState != PlayerControl.State.Normal)
+        if (PlayerControl.instance.currentState != PlayerControl.State.Water)
             Float(other);
     }
 
     void OnTriggerStay2D(Collider2D other)
     {
         if (other.gameObject.tag != "Player"
-         || (PlayerControl.instance.currentState == PlayerControl.State.Normal && other.gameObject.name != "Water Central Ref Point"))
+         || (PlayerControl.instance.currentState == PlayerControl.State.Water && other.gameObject.name != "Water Central Ref Point"))
             return;
 
-        if (PlayerControl.instance.currentState != PlayerControl.State.Normal)
+        if (PlayerControl.instance.currentState != PlayerControl.State.Water)
             Float(other);
     }
 
     void OnTriggerExit2D(Collider2D other)
     {
         if (other.gameObject.tag != "Player" ||  !playerInWater
-         || (PlayerControl.instance.currentState == PlayerControl.State.Normal && other.gameObject.name != "Water Central Ref Point"))
+         || (PlayerControl.instance.currentState == PlayerControl.State.Water && other.gameObject.name != "Water Central Ref Point"))
             return;
 
         if (AudioDefaultSnapshot)

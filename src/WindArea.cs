@@ -24,7 +24,7 @@ public class WindArea : MonoBehaviour
         if (other.tag != "Player")
             return;
         
-        if (PlayerControl.instance.currentState != PlayerControl.State.Normal || other.gameObject.name == "Water Central Ref Point")
+        if (PlayerControl.instance.currentState != PlayerControl.State.Water || other.gameObject.name == "Water Central Ref Point")
             PlayerControl.instance.CurrentCharControl.AddExternalForce(new Vector2(forceX, forceY) * 10f, true);
         
         if (!soundPlaying)
