@@ -3,14 +3,12 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Sits on the object "HighScores" and is kept across scenes; a second copy brought by a scene load
-/// removes itself. The best maxScores entries are kept, best score first, in PlayerPrefs.
+/// removes itself. The entries are kept, best score first, in PlayerPrefs.
 /// </summary>
 public class HighScores : MonoBehaviour {
 
 	public static HighScores Instance;
 	public static List<Player> players = new List<Player>();
-
-	public int maxScores = 10;
 
 	private const string keyPrefix = "HighScore";
 
@@ -38,9 +36,6 @@ public class HighScores : MonoBehaviour {
 		while(index < players.Count && players[index].Score >= score)
 			index++;
 		players.Insert(index, player);
-
-		if(players.Count > maxScores)
-			players.RemoveRange(maxScores, players.Count - maxScores);
 
 		SaveScores();
 	}

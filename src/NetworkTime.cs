@@ -45,7 +45,7 @@ public class NetworkTime : Singleton<NetworkTime> {
 	}
 
 	private IEnumerator FetchTime(string url) {
-		Task<DateTimeOffset?> request = Task.Run(() => RequestDate(url));
+		Task<DateTimeOffset?> request = RequestDate(url);
 		while (!request.IsCompleted)
 			yield return null;
 

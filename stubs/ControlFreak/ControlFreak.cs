@@ -49,19 +49,12 @@ public class TouchController : MonoBehaviour
 
 	public bool GetButtonDown(string buttonName)
 	{
-		return enabled && Array.Exists(touchZones, zone => zone.buttonName == buttonName && zone.tapped);
+		return enabled && Array.Exists(touchZones, zone => zone.buttonName == buttonName && zone.Enabled() && zone.tapFrame == Time.frameCount);
 	}
 
 	public void DisableController()
 	{
 		enabled = false;
-	}
-
-	/// <summary>A tap lasts one frame.</summary>
-	void LateUpdate()
-	{
-		foreach (TouchZone zone in touchZones)
-			zone.tapped = false;
 	}
 }
 
@@ -74,10 +67,10 @@ public class TouchZone
 	public Rect rect;
 	public bool visible = true;
 	private bool enabled = true;
-	internal bool tapped;
+	internal int tapFrame = -1;
 
 	public void Enable() { enabled = true; }
-	public void Disable() { enabled = false; tapped = false; }
+	public void Disable() { enabled = false; }
 	public bool Enabled() { return enabled; }
 	public void Show() { visible = true; }
 	public void Hide() { visible = false; }
@@ -85,12 +78,12 @@ public class TouchZone
 	public void SetRect(Rect r) { rect = r; }
 
 	/// <summary>
-	/// The host's or a test's tap: the zone's button is down in the next frame its controller runs.
-	/// A disabled zone takes no touch.
+	/// The host's or a test's tap between frames: the zone's button is down during the next frame,
+	/// as with Input. A disabled zone takes no touch.
 	/// </summary>
 	public void Press()
 	{
 		if (enabled)
-			tapped = true;
+			tapFrame = Time.frameCount + 1;
 	}
 }

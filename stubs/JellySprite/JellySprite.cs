@@ -52,7 +52,7 @@ public class JellySprite : MonoBehaviour
 		void Relay(string message, Collision2D collision)
 		{
 			if (Jelly)
-				Jelly.SendMessage(message, new JellyCollision2D { Collision2D = collision, ReferencePoint = Point });
+				Jelly.SendMessage(message, new JellyCollision2D { Collision2D = collision, ReferencePoint = Point }, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
