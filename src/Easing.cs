@@ -13,6 +13,9 @@ public static class Easing {
 	/// a sixty-fourth of the change.
 	/// </summary>
 	public static float BounceEaseOut (float t, float b, float c, float d) {
+		// Past the duration it rests at the end value, as a movement that runs once keeps calling it.
+		if (t > d)
+			t = d;
 		t /= d;
 		if (t < 1f / 2.75f) {
 			return c * (7.5625f * t * t) + b;

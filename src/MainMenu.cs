@@ -30,7 +30,9 @@ public class MainMenu : MonoBehaviour {
 	}
 
 	public void OnPlayButtonClicked() {
-
+		if(pressedButton)
+			return;
+		pressedButton = true;
 
 		string nextScene = "PlanetSelection3D";
 		// An empty stored flag means the tutorial has not run yet, so Level0 loads once and the

@@ -60,6 +60,9 @@ public class MainMenuTitleMover : MonoBehaviour
 		// Each frame covers a fixed fraction of the remaining gap. At speed 5 and 60 fps that is
 		// about 8%. currentA starts at 0, so the title fades in from transparent.
 		currentY = Mathf.Lerp(currentY, targetY, Time.deltaTime * speed);
+		// The remaining gap never rounds to zero on its own, so the last bit is closed here.
+		if (Mathf.Abs(targetY - currentY) < 0.001f)
+			currentY = targetY;
 		currentA = Mathf.Lerp(currentA, targetA, Time.deltaTime * speed);
 		title.transform.position = new Vector3(title.transform.position.x, currentY, title.transform.position.z);
 		title.GetComponent<Renderer>().material.color = new Color(currentColor.r, currentColor.g, currentColor.b, currentA);

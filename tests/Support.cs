@@ -14,8 +14,8 @@ public static class Fresh
 	static Dictionary<FieldInfo, object> initial;
 
 	// A fresh engine (no objects, no scenes, empty PlayerPrefs, clock at 0) and the static fields of
-	// the game and of the SDK stand-ins back at the values they had before any test ran (collections
-	// emptied).
+	// the game and of the SDK stand-ins back at the values they had before any test ran (growable
+	// collections emptied).
 	public static void Game()
 	{
 		Host.Reset();
@@ -26,7 +26,7 @@ public static class Fresh
 				.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
 		foreach (KeyValuePair<FieldInfo, object> field in initial) {
 			field.Key.SetValue(null, field.Value);
-			if (field.Value is IList list)
+			if (field.Value is IList list && !list.IsFixedSize)
 				list.Clear();
 			else if (field.Value is IDictionary dictionary)
 				dictionary.Clear();
