@@ -20,7 +20,7 @@ public class LevelScene
 
 public static class Scenes
 {
-	public const int GroundLayer = 9;
+	public static int GroundLayer { get { return LayerMask.NameToLayer("Ground"); } }
 
 	public static void RegisterAll()
 	{

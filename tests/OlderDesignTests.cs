@@ -11,7 +11,6 @@ using Xunit;
 // Death and PlayerTransform pointing at the form prefabs.
 static class Older
 {
-	public const int GroundLayer = 9;
 	public static CameraFollow Follow;
 	public static GameObject Player;
 	public static JellySprite Jelly { get { return Player.GetComponent<JellySprite>(); } }
@@ -47,7 +46,7 @@ static class Older
 	{
 		GameObject go = Scenes.Go(name, null, typeof(BoxCollider2D));
 		go.tag = "Ground";
-		go.layer = GroundLayer;
+		go.layer = Scenes.GroundLayer;
 		go.transform.position = position;
 		go.GetComponent<BoxCollider2D>().size = new Vector2(width, 1f);
 		return go;
@@ -75,7 +74,7 @@ static class Older
 		Transform[] checks = new Transform[3];
 		for (int i = 0; i < 3; i++)
 			(checks[i] = Scenes.Go("GroundCheck" + i, go.transform).transform).localPosition = new Vector3(0.25f * (i - 1), 0f, 0f);
-		Scenes.Add<LiquidMovement>(go, "m_GroundLayer", (LayerMask)(1 << GroundLayer), "gndChkLeft_start", checks[0], "gndChkMid_start", checks[1], "gndChkRight_start", checks[2]);
+		Scenes.Add<LiquidMovement>(go, "m_GroundLayer", (LayerMask)(1 << Scenes.GroundLayer), "gndChkLeft_start", checks[0], "gndChkMid_start", checks[1], "gndChkRight_start", checks[2]);
 		return go;
 	}
 
@@ -83,7 +82,7 @@ static class Older
 	{
 		GameObject go = Form(name, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D));
 		go.transform.position = new Vector3(0f, 0.5f, 0f);
-		Scenes.Add<IceMovement>(go, "m_GroundLayer", (LayerMask)(1 << GroundLayer));
+		Scenes.Add<IceMovement>(go, "m_GroundLayer", (LayerMask)(1 << Scenes.GroundLayer));
 		return go;
 	}
 

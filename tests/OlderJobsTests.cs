@@ -188,7 +188,7 @@ public class OlderJobsTests
 	static GameObject Robot<T>(string name, float x) where T : MonoBehaviour
 	{
 		GameObject go = Older.Thing(name, x, typeof(Rigidbody2D), typeof(BoxCollider2D));
-		Scenes.Add<T>(go, "layerMask", (LayerMask)(1 << Older.GroundLayer));
+		Scenes.Add<T>(go, "layerMask", (LayerMask)(1 << Scenes.GroundLayer));
 		return go;
 	}
 

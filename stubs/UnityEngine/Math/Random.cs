@@ -27,10 +27,12 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+		// The engine's layers, then the project's: 8 is the player's (OneWayPlatformEnabler.PlayerLayer).
+		// Other names the game asks for get the next free layer.
+		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Player" };
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
 
-		static int nextUserLayer = 8;
+		static int nextUserLayer = 9;
 		int m_Mask;
 
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
@@ -76,6 +78,6 @@ namespace UnityEngine
 			return mask;
 		}
 
-		internal static void Reset() { layers.Clear(); nextUserLayer = 8; }
+		internal static void Reset() { layers.Clear(); nextUserLayer = 9; }
 	}
 }
