@@ -302,7 +302,7 @@ public class Boss : MonoBehaviour {
             return;
         }
 
-        // While bars are up only the Ice state breaks them; the hit itself needs the Normal state.
+        // While bars are up only the Ice state breaks them; the hit itself needs the Water state.
         if (difficulty > BossDifficulty.Easy && woodBars.activeSelf) {
             if (PlayerControl.instance.currentState == PlayerControl.State.Ice) {
                 AudioManager.Instance.SoundSource.PlayOneShot(woodBreakSound);

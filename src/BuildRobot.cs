@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Walks sideways and reverses after a pause at ledges or non-ground obstacles; dies when the
-/// Normal-state player touches it or it enters water.
+/// Water-state player touches it or it enters water.
 /// </summary>
 public class BuildRobot : MonoBehaviour {
     private int dir;
