@@ -2,7 +2,7 @@
 // copy that the scripts call. The real asset draws a soft body held together by many physics
 // points; here the body is its central point alone: a child "<name> Central Ref Point" with a
 // Rigidbody2D and a CircleCollider2D, tagged and layered as its owner. The sprite's object
-// follows that body every frame, and the body's contacts reach the owner as
+// follows that body every frame, and the body's collisions reach the owner as
 // OnJellyCollision*2D messages. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,14 +36,12 @@ public class JellySprite : MonoBehaviour
 	public class JellyCollision2D
 	{
 		public Collision2D Collision2D;
-		public ReferencePoint ReferencePoint;
 	}
 
 	/// <summary>Sits on a point's object and passes its contacts on to the jelly's object.</summary>
 	public class ContactRelay : MonoBehaviour
 	{
 		public JellySprite Jelly;
-		public ReferencePoint Point;
 
 		void OnCollisionEnter2D(Collision2D collision) { Relay("OnJellyCollisionEnter2D", collision); }
 		void OnCollisionStay2D(Collision2D collision) { Relay("OnJellyCollisionStay2D", collision); }
@@ -52,7 +50,7 @@ public class JellySprite : MonoBehaviour
 		void Relay(string message, Collision2D collision)
 		{
 			if (Jelly)
-				Jelly.SendMessage(message, new JellyCollision2D { Collision2D = collision, ReferencePoint = Point }, SendMessageOptions.DontRequireReceiver);
+				Jelly.SendMessage(message, new JellyCollision2D { Collision2D = collision }, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -78,7 +76,6 @@ public class JellySprite : MonoBehaviour
 		ReferencePoints = new List<ReferencePoint> { CentralPoint };
 		ContactRelay relay = point.AddComponent<ContactRelay>();
 		relay.Jelly = this;
-		relay.Point = CentralPoint;
 		InitMass();
 	}
 
@@ -91,10 +88,9 @@ public class JellySprite : MonoBehaviour
 		CentralPoint.transform.position = position;
 	}
 
-	/// <summary>Applies the gravity scale and drag settings to the body.</summary>
+	/// <summary>Applies the drag setting to the body.</summary>
 	public void InitMass()
 	{
-		CentralPoint.Body2D.gravityScale = m_GravityScale;
 		CentralPoint.Body2D.drag = Drag;
 	}
 

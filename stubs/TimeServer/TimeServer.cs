@@ -23,17 +23,14 @@ public class TimeServer
 		this.clock = clock;
 	}
 
-	/// <summary>The server's address while it runs, e.g. "http://127.0.0.1:40123/".</summary>
-	public string Url { get; private set; }
-
 	/// <summary>Listens on a free port of 127.0.0.1 and returns the address.</summary>
 	public string Start()
 	{
 		listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
-		Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+		string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
 		_ = AcceptLoop(listener);
-		return Url;
+		return url;
 	}
 
 	public void Stop()
@@ -42,7 +39,6 @@ public class TimeServer
 			return;
 		listener.Stop();
 		listener = null;
-		Url = null;
 	}
 
 	private async Task AcceptLoop(TcpListener server)

@@ -5,9 +5,9 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { Android = 11 }
 
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Application
 	{
@@ -29,9 +29,7 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
 		public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
 		public static void LoadLevelAdditive(string name) { SceneManager.LoadScene(name, LoadSceneMode.Additive); }
-		public static void LoadLevelAdditive(int index) { SceneManager.LoadScene(index, LoadSceneMode.Additive); }
 		public static AsyncOperation LoadLevelAsync(string name) { return SceneManager.LoadSceneAsync(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return SceneManager.LoadSceneAsync(index); }
 
 		// Records that quitting was asked (Host.QuitRequested) and sends OnApplicationQuit.
 		public static void Quit() { Engine.Quit(); }
@@ -55,19 +53,8 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene()
-		{
-			return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel };
-		}
-
 		public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			Engine.RequestLoad(Engine.FindScene(name), name, mode == LoadSceneMode.Additive, false);
@@ -81,11 +68,6 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)
 		{
 			return Engine.RequestLoad(Engine.FindScene(name), name, mode == LoadSceneMode.Additive, true);
-		}
-
-		public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			return Engine.RequestLoad(ByIndex(index), "#" + index, mode == LoadSceneMode.Additive, true);
 		}
 
 		static Engine.SceneDef ByIndex(int index)

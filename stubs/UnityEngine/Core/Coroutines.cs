@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not rebuilt): coroutines and what they may yield. The frame loop
 // (Engine.cs) resumes them: null each frame after Update, WaitForSeconds in scaled time,
-// WaitForFixedUpdate after a fixed step, WaitForEndOfFrame at the frame's end, a nested coroutine when
+// WaitForFixedUpdate after a fixed step, a nested coroutine when
 // it ends, an AsyncOperation when it is done.
 using System.Collections;
 
@@ -10,11 +10,10 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum Wait { Frame, Seconds, Fixed, EndOfFrame, Nested, Async }
+		internal enum Wait { Frame, Seconds, Fixed, Nested, Async }
 
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal bool m_Done;
 		internal Wait m_Wait;
 		internal int m_WaitFrame, m_WaitStep;
@@ -32,8 +31,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	// A scene load started with LoadLevelAsync / LoadSceneAsync; it is done a few frames later.
 	public class AsyncOperation : YieldInstruction

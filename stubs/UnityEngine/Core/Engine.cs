@@ -30,7 +30,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public double due;
-			public float rate;
 			public bool done;
 		}
 
@@ -185,7 +184,7 @@ namespace UnityEngine
 			{
 				IEnumerator routine = msg.method.Invoke(mb, msg.withArg ? new[] { arg } : null) as IEnumerator;
 				if (routine != null)
-					StartCoroutine(mb, routine, name);
+					StartCoroutine(mb, routine);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -258,7 +257,6 @@ namespace UnityEngine
 			RunInvokes();
 			RunPhase(mb => mb.m_LateUpdate);
 			RunPhase(mb => mb.m_OnGUI);
-			ResumeCoroutines(Coroutine.Wait.EndOfFrame);
 			RunDestroys();
 			RunLoads();
 			Compact();
@@ -309,7 +307,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				return null;
@@ -318,7 +316,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+			Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
 			coroutines.Add(co);
 			Step(co);
 			return co;
@@ -366,8 +364,6 @@ namespace UnityEngine
 				co.m_Wait = Coroutine.Wait.Fixed;
 				co.m_WaitStep = fixedStep;
 			}
-			else if (y is WaitForEndOfFrame)
-				co.m_Wait = Coroutine.Wait.EndOfFrame;
 			else if (y is AsyncOperation)
 			{
 				co.m_Wait = Coroutine.Wait.Async;
@@ -375,7 +371,7 @@ namespace UnityEngine
 			}
 			else if (y is Coroutine || y is IEnumerator)
 			{
-				Coroutine inner = y as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)y, null);
+				Coroutine inner = y as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)y);
 				if (inner != null && !inner.m_Done)
 				{
 					inner.m_Waiter = co;
@@ -404,7 +400,6 @@ namespace UnityEngine
 					case Coroutine.Wait.Seconds: due = phase == Coroutine.Wait.Frame && co.m_WaitFrame < Time.s_FrameCount && Time.s_Time + 1e-9 >= co.m_WaitUntil; break;
 					case Coroutine.Wait.Async: due = phase == Coroutine.Wait.Frame && co.m_Async.isDone; break;
 					case Coroutine.Wait.Fixed: due = phase == Coroutine.Wait.Fixed && co.m_WaitStep < fixedStep; break;
-					case Coroutine.Wait.EndOfFrame: due = phase == Coroutine.Wait.EndOfFrame && co.m_WaitFrame <= Time.s_FrameCount; break;
 					default: due = false; break;
 				}
 				if (due)
@@ -414,9 +409,9 @@ namespace UnityEngine
 
 		// ---- invokes ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new Invocation { owner = owner, method = method, due = Time.Now + time, rate = rate });
+			invokes.Add(new Invocation { owner = owner, method = method, due = Time.Now + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
@@ -424,14 +419,6 @@ namespace UnityEngine
 			foreach (Invocation inv in invokes)
 				if (inv.owner == (object)owner && (method == null || inv.method == method))
 					inv.done = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (Invocation inv in invokes)
-				if (!inv.done && inv.owner == (object)owner && (method == null || inv.method == method))
-					return true;
-			return false;
 		}
 
 		static void RunInvokes()
@@ -447,10 +434,7 @@ namespace UnityEngine
 					inv.done = true;
 					continue;
 				}
-				if (inv.rate > 0f)
-					inv.due += inv.rate;
-				else
-					inv.done = true;
+				inv.done = true;
 				if (!Call(inv.owner, inv.method, null))
 					Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
 			}

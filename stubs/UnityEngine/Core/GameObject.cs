@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, true) { }
 
 		public GameObject(string name, params Type[] components) : this(name, true)
@@ -41,10 +39,8 @@ namespace UnityEngine
 			}
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)m_Components[0]; } }
 		public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
-		public bool CompareTag(string tag) { return m_Tag == tag; }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 		public bool activeInHierarchy { get { return !m_Asset && ActiveChain; } }
@@ -73,9 +69,8 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (req != null && GetComponent(req) == null)
-						AddComponent(req);
+				if (r.m_Type0 != null && GetComponent(r.m_Type0) == null)
+					AddComponent(r.m_Type0);
 			if (typeof(Transform).IsAssignableFrom(componentType))
 				return componentType == typeof(RectTransform) && !(transform is RectTransform) ? transform.ToRect() : transform;
 			Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -99,15 +94,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.Name == type)
-						return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> found = new List<T>();
@@ -124,8 +110,6 @@ namespace UnityEngine
 			T[] all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
 		}
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		// Depth first, this object first; inactive objects are skipped unless asked for.
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -161,7 +145,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		// Calls the method (with no parameter or the one value) on every script of this object, disabled ones
 		// included; an inactive object gets nothing.
@@ -169,19 +152,6 @@ namespace UnityEngine
 		{
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
-				received |= Engine.Call(mb, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		// By name, or by path "A/B/C" (matched from the end; a leading '/' asks for a root). Active objects only.

@@ -4,26 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
+	// Only counted (Input.touchCount).
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		LeftShift = 304, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
-	}
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -54,22 +40,16 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { float v; axes.TryGetValue(axisName, out v); return v; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
-		public static bool GetButton(string buttonName) { Switch s; return buttons.TryGetValue(buttonName, out s) && s.held; }
 		public static bool GetButtonDown(string buttonName) { Switch s; return buttons.TryGetValue(buttonName, out s) && s.downFrame == Time.s_FrameCount; }
 		public static bool GetButtonUp(string buttonName) { Switch s; return buttons.TryGetValue(buttonName, out s) && s.upFrame == Time.s_FrameCount; }
 
 		public static bool GetKey(KeyCode key) { Switch s; return keys.TryGetValue(key, out s) && s.held; }
-		public static bool GetKeyDown(KeyCode key) { Switch s; return keys.TryGetValue(key, out s) && s.downFrame == Time.s_FrameCount; }
-		public static bool GetKeyUp(KeyCode key) { Switch s; return keys.TryGetValue(key, out s) && s.upFrame == Time.s_FrameCount; }
 
-		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && mouse[button].held; }
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && mouse[button].downFrame == Time.s_FrameCount; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && mouse[button].upFrame == Time.s_FrameCount; }
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		static Switch Get<K>(Dictionary<K, Switch> d, K key)
 		{

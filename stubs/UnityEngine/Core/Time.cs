@@ -13,10 +13,8 @@ namespace UnityEngine
 
 		public static float time { get { return (float)Now; } }
 		public static float deltaTime { get { return s_InFixed ? s_FixedDeltaTime : (float)s_DeltaTime; } }
-		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static float unscaledDeltaTime { get { return (float)s_UnscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-		public static float fixedTime { get { return (float)s_FixedTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = value; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }

@@ -35,8 +35,6 @@ namespace UnityEngine
 		static int nextUserLayer = 9;
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
 
@@ -56,14 +54,6 @@ namespace UnityEngine
 			}
 			layers[layerName] = layer;
 			return layer;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> p in layers)
-				if (p.Value == layer)
-					return p.Key;
-			return layer >= 0 && layer < builtIn.Length ? builtIn[layer] ?? "" : "";
 		}
 
 		public static int GetMask(params string[] layerNames)

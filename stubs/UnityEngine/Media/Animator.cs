@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not rebuilt): Animator, AnimatorStateInfo, StateMachineBehaviour.
 // No animation runs: the animator keeps its parameters, and its current state is whatever the host sets
-// with SetCurrentState (or Play), which also calls the state behaviours the host attached to the states.
+// with SetCurrentState, which also calls the state behaviours the host attached to the states.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,32 +11,26 @@ namespace UnityEngine
 
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		readonly Dictionary<string, List<StateMachineBehaviour>> behaviours = new Dictionary<string, List<StateMachineBehaviour>>();
-		AnimatorStateInfo current = new AnimatorStateInfo("", 0, 1);
+		AnimatorStateInfo current = new AnimatorStateInfo("");
 
 		public void SetBool(string name, bool value) { bools[name] = value; }
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		// A trigger is a bool parameter that stays set until reset.
 		public void SetTrigger(string name) { bools[name] = true; }
-		public void ResetTrigger(string name) { bools[name] = false; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; floats.TryGetValue(name, out v); return v; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int v; ints.TryGetValue(name, out v); return v; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return current; }
 
-		public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { SetCurrentState(stateName, normalizedTime); }
-
 		// The host's hook: the state the animator is in. Entering another state calls OnStateExit on the
 		// old state's behaviours, then OnStateEnter on the new one's.
-		public void SetCurrentState(string name, float normalizedTime = 0f, float length = 1f)
+		public void SetCurrentState(string name)
 		{
 			bool changed = current.name != name;
 			if (changed)
 				Notify(current, false);
-			current = new AnimatorStateInfo(name, normalizedTime, length);
+			current = new AnimatorStateInfo(name);
 			if (changed)
 				Notify(current, true);
 		}
@@ -81,20 +75,14 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal readonly string name;
-		readonly float time;
-		readonly float stateLength;
 
-		internal AnimatorStateInfo(string name, float normalizedTime, float length)
+		internal AnimatorStateInfo(string name)
 		{
 			this.name = name;
-			time = normalizedTime;
-			stateLength = length;
 		}
 
 		public int shortNameHash { get { return Animator.StringToHash(name ?? ""); } }
 		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + name); } }
-		public float normalizedTime { get { return time; } }
-		public float length { get { return stateLength; } }
 
 		public bool IsName(string name)
 		{
@@ -106,7 +94,6 @@ namespace UnityEngine
 	public abstract class StateMachineBehaviour : Object
 	{
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 	}
 }

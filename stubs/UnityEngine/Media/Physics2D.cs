@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public enum ForceMode2D { Force = 0 }
 
 	public class Rigidbody2D : Component
 	{
@@ -14,19 +14,10 @@ namespace UnityEngine
 		public float angularVelocity;
 		public float drag;
 		public float angularDrag = 0.05f;
-		public float gravityScale = 1f;
 		public float mass = 1f;
 		public bool isKinematic;
 
-		public Vector2 position
-		{
-			get { return transform.position; }
-			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-		}
-
-		public void MovePosition(Vector2 position) { this.position = position; }
-
-		// Force acts for one fixed step (velocity += force / mass * fixedDeltaTime), an impulse at once.
+		// Force acts for one fixed step (velocity += force / mass * fixedDeltaTime).
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
 			if (isKinematic)
@@ -151,12 +142,10 @@ namespace UnityEngine
 
 	public struct ContactPoint2D
 	{
-		public Vector2 point;
 		public Vector2 normal;
 
-		public ContactPoint2D(Vector2 point, Vector2 normal)
+		public ContactPoint2D(Vector2 normal)
 		{
-			this.point = point;
 			this.normal = normal;
 		}
 	}
@@ -165,17 +154,15 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider;
-		public Collider2D otherCollider;
 		public Vector2 relativeVelocity;
 		public ContactPoint2D[] contacts;
 
-		// Without contacts given, one contact is made from the two colliders' bounds: on the other
-		// collider's face nearest the receiver, with the normal pointing at the receiver (zero when
-		// otherCollider is null). Without relativeVelocity, the bodies' velocity difference is used.
+		// Without contacts given, one contact is made from the two colliders' bounds: its normal points
+		// from the other collider's face nearest the receiver at the receiver (zero when either collider
+		// is null). Without relativeVelocity, the bodies' velocity difference is used.
 		public Collision2D(Collider2D collider, Collider2D otherCollider = null, Vector2? relativeVelocity = null, params ContactPoint2D[] contacts)
 		{
 			this.collider = collider;
-			this.otherCollider = otherCollider;
 			this.relativeVelocity = relativeVelocity ?? VelocityOf(collider) - VelocityOf(otherCollider);
 			this.contacts = contacts != null && contacts.Length > 0 ? contacts : new ContactPoint2D[] { DefaultContact(collider, otherCollider) };
 		}
@@ -201,20 +188,13 @@ namespace UnityEngine
 
 		static ContactPoint2D DefaultContact(Collider2D other, Collider2D self)
 		{
-			if (other == null)
+			if (other == null || self == null)
 				return new ContactPoint2D();
-			Bounds a = other.bounds;
-			if (self == null)
-				return new ContactPoint2D(a.center, Vector2.zero);
-			Bounds b = self.bounds;
+			Bounds a = other.bounds, b = self.bounds;
 			Vector2 d = b.center - a.center;
 			float overlapX = a.extents.x + b.extents.x - Mathf.Abs(d.x);
 			float overlapY = a.extents.y + b.extents.y - Mathf.Abs(d.y);
-			Vector2 normal = overlapX < overlapY ? new Vector2(Mathf.Sign(d.x), 0) : new Vector2(0, Mathf.Sign(d.y));
-			Vector2 point = new Vector2(
-				normal.x != 0 ? a.center.x + normal.x * a.extents.x : Mathf.Clamp(b.center.x, a.min.x, a.max.x),
-				normal.y != 0 ? a.center.y + normal.y * a.extents.y : Mathf.Clamp(b.center.y, a.min.y, a.max.y));
-			return new ContactPoint2D(point, normal);
+			return new ContactPoint2D(overlapX < overlapY ? new Vector2(Mathf.Sign(d.x), 0) : new Vector2(0, Mathf.Sign(d.y)));
 		}
 	}
 
@@ -222,9 +202,7 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point;
-		public Vector2 normal;
 		public float distance;
-		public float fraction;
 
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
@@ -239,16 +217,15 @@ namespace UnityEngine
 
 		static readonly bool[,] ignoredLayers = new bool[32, 32];
 
+		// Kept, though nothing collides by itself here for the pairs to act on.
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
-			ignoredLayers[layer1, layer2] = ignore;
-			ignoredLayers[layer2, layer1] = ignore;
+			ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
 		}
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
 
-		// For the host's fresh engine: no layer pair ignored.
-		public static void ResetIgnoredLayers() { System.Array.Clear(ignoredLayers, 0, ignoredLayers.Length); }
+		internal static void ResetIgnoredLayers() { System.Array.Clear(ignoredLayers, 0, ignoredLayers.Length); }
 
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
 		{
@@ -272,24 +249,20 @@ namespace UnityEngine
 				if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				float distance;
-				Vector2 normal;
-				if (Slab(origin, dir, maxDistance, c.bounds, out distance, out normal) && distance < bestDistance)
+				if (Slab(origin, dir, maxDistance, c.bounds, out distance) && distance < bestDistance)
 				{
 					bestDistance = distance;
 					best.collider = c;
 					best.distance = distance;
 					best.point = origin + dir * distance;
-					best.normal = normal;
-					best.fraction = float.IsInfinity(maxDistance) || maxDistance <= 0 ? 0 : distance / maxDistance;
 				}
 			}
 			return best;
 		}
 
-		static bool Slab(Vector2 o, Vector2 d, float maxDistance, Bounds b, out float distance, out Vector2 normal)
+		static bool Slab(Vector2 o, Vector2 d, float maxDistance, Bounds b, out float distance)
 		{
 			float tMin = 0, tMax = maxDistance;
-			normal = -d;
 			distance = 0;
 			for (int axis = 0; axis < 2; axis++)
 			{
@@ -304,10 +277,7 @@ namespace UnityEngine
 				float t1 = (min - oa) / da, t2 = (max - oa) / da;
 				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
 				if (t1 > tMin)
-				{
 					tMin = t1;
-					normal = axis == 0 ? new Vector2(-Mathf.Sign(da), 0) : new Vector2(0, -Mathf.Sign(da));
-				}
 				tMax = Mathf.Min(tMax, t2);
 				if (tMin > tMax)
 					return false;

@@ -4,16 +4,12 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public int width;
-		public int height;
 	}
 
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 	}
 
@@ -50,9 +46,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = Vector2.one;
 
 		public Material() { }
 
@@ -60,9 +54,7 @@ namespace UnityEngine
 		{
 			name = source.name;
 			color = source.color;
-			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
-			mainTextureScale = source.mainTextureScale;
 		}
 	}
 
@@ -74,12 +66,6 @@ namespace UnityEngine
 
 		Material shared;
 		bool instanced;
-
-		public Material sharedMaterial
-		{
-			get { return shared; }
-			set { shared = value; instanced = false; }
-		}
 
 		// Reading gives this renderer its own copy of the shared material (made once), as the engine does.
 		public Material material
@@ -93,7 +79,6 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set { sharedMaterial = value; }
 		}
 
 		// A unit quad through the transform; sprite renderers use their sprite's size.
@@ -118,7 +103,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 
 		public override Bounds bounds
 		{
@@ -192,7 +176,6 @@ namespace UnityEngine
 				}
 				return shared;
 			}
-			set { sharedMesh = value; }
 		}
 	}
 

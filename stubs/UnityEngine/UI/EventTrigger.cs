@@ -7,8 +7,6 @@ namespace UnityEngine.EventSystems
 {
 	public enum EventTriggerType
 	{
-		PointerEnter,
-		PointerExit,
 		PointerDown,
 		PointerUp,
 		PointerClick,
@@ -18,8 +16,7 @@ namespace UnityEngine.EventSystems
 	}
 
 	public class EventTrigger : MonoBehaviour,
-		IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-		IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+		IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -40,7 +37,6 @@ namespace UnityEngine.EventSystems
 					m_Delegates = new List<Entry>();
 				return m_Delegates;
 			}
-			set { m_Delegates = value; }
 		}
 
 		private void Execute(EventTriggerType id, BaseEventData eventData)
@@ -52,8 +48,6 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
-		public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
 		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
 		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
 		public virtual void OnPointerClick(PointerEventData eventData) { Execute(EventTriggerType.PointerClick, eventData); }

@@ -32,7 +32,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick
 		{
 			get { return m_OnClick; }
-			set { m_OnClick = value; }
 		}
 
 		/// <summary>A left click on an active, enabled and interactable button raises onClick.</summary>
@@ -56,7 +55,6 @@ namespace UnityEngine.UI
 		public ToggleEvent onValueChanged
 		{
 			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		/// <summary>Setting a different value raises onValueChanged.</summary>
@@ -99,7 +97,6 @@ namespace UnityEngine.UI
 		public SliderEvent onValueChanged
 		{
 			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
 		}
 
 		public float minValue
@@ -112,12 +109,6 @@ namespace UnityEngine.UI
 		{
 			get { return m_MaxValue; }
 			set { m_MaxValue = value; Set(m_Value); }
-		}
-
-		public bool wholeNumbers
-		{
-			get { return m_WholeNumbers; }
-			set { m_WholeNumbers = value; Set(m_Value); }
 		}
 
 		/// <summary>Kept within minValue..maxValue (rounded with wholeNumbers); a change raises onValueChanged.</summary>

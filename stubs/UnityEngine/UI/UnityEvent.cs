@@ -13,26 +13,15 @@ namespace UnityEngine.Events
 	{
 		protected readonly List<Delegate> m_Calls = new List<Delegate>();
 
-		public void RemoveAllListeners()
-		{
-			m_Calls.Clear();
-		}
-
 		protected void AddCall(Delegate call)
 		{
 			m_Calls.Add(call);
-		}
-
-		protected void RemoveCall(Delegate call)
-		{
-			m_Calls.RemoveAll(c => c.Equals(call));
 		}
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call); }
-		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
 		public void Invoke()
 		{
@@ -45,7 +34,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
 		public void Invoke(T0 arg0)
 		{
