@@ -35,7 +35,7 @@ static class Arena
 		return Prefab("PoisonBullet", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(PoisonBullet));
 	}
 
-	// Ground as the enemies look for it, on the layer named "Ground" (the example's ground is on another).
+	// Ground as the enemies look for it, on the layer named "Ground".
 	public static GameObject Ground(float x, float y, float width, float height)
 	{
 		GameObject go = Obj("Wall", x, y, typeof(BoxCollider2D));

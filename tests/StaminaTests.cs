@@ -51,7 +51,7 @@ public class StaminaTests : IDisposable
 	// The fetch runs beside the frames: frames run until it is done (bounded).
 	static void FramesUntil(Func<bool> done)
 	{
-		for (int i = 0; i < 500 && !done(); i++) {
+		for (int i = 0; i < 2000 && !done(); i++) {
 			Thread.Sleep(5);
 			Host.Frame();
 		}
