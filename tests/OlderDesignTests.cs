@@ -118,14 +118,6 @@ static class Older
 	public static void Touch(GameObject trigger, string message = "OnTriggerEnter2D") { Touch(trigger.transform, message); }
 
 	public static void Hit(GameObject other) { other.SendMessage("OnCollisionEnter2D", new Collision2D(Body, other.GetComponent<Collider2D>())); }
-
-	public static void Press(string button)
-	{
-		Host.Input.SetButton(button, true);
-		Host.Frame();
-		Host.Input.SetButton(button, false);
-		Host.Frame();
-	}
 }
 
 public class OlderDesignTests
@@ -213,7 +205,7 @@ public class OlderDesignTests
 		Assert.StartsWith("Player", Row(panel, 0, "NameText"));
 		Assert.Equal("Earlier", Row(panel, 1, "NameText"));
 
-		Older.Press("Back");
+		InLevel.Press("Back");
 		Host.RunSeconds(1.1f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}

@@ -16,14 +16,14 @@ public class OlderJobsTests
 		Host.Frame();
 		Assert.True(body.velocity.x > 0f);
 		Host.Input.SetAxis("Horizontal", 0f);
-		Older.Press("Jump");
+		InLevel.Press("Jump");
 		float jump = body.velocity.y;
 		Assert.True(jump > 0f);
 		Older.Jelly.SetPosition(new Vector3(0f, 3f, 0f));
-		Older.Press("Jump");
+		InLevel.Press("Jump");
 		Assert.Equal(0.9f * jump, body.velocity.y, 3);
 		body.velocity = new Vector2(0f, -1f);
-		Older.Press("Jump");
+		InLevel.Press("Jump");
 		Assert.Equal(-1f, body.velocity.y);
 	}
 
@@ -40,7 +40,7 @@ public class OlderJobsTests
 		Assert.True(body.velocity.y > 0f);
 		Host.Input.SetAxis("Vertical", 0f);
 		body.velocity = new Vector2(0f, -1f);
-		Older.Press("Jump");
+		InLevel.Press("Jump");
 		Assert.Equal(-1f, body.velocity.y);
 	}
 
@@ -92,7 +92,7 @@ public class OlderJobsTests
 		Fresh.Game();
 		Older.Load(() => Scenes.Add<OneWayPlatformEnabler>(Older.Player, "CanTapDown", true));
 		GameObject point = Older.Jelly.CentralPoint.GameObject;
-		Older.Press("Jump");
+		InLevel.Press("Jump");
 		Fly(0.1f, 20);
 		Assert.Equal(10, point.layer);
 		Assert.Equal(10, Older.Player.layer);
@@ -167,7 +167,7 @@ public class OlderJobsTests
 		});
 		Grab grab = Older.Player.GetComponent<Grab>();
 		Older.Jelly.CentralPoint.GameObject.SendMessage("OnCollisionEnter2D", new Collision2D(box.GetComponent<Collider2D>(), Older.Body));
-		Older.Press("Grab");
+		InLevel.Press("Grab");
 		Assert.True(grab.hasAlreadyAnObject);
 		Assert.True(box.GetComponent<Rigidbody2D>().isKinematic);
 		Host.Input.SetAxis("Horizontal", -1f);
@@ -178,7 +178,7 @@ public class OlderJobsTests
 		Assert.Equal(Older.Player.transform.position, line.GetPosition(0));
 		Assert.Equal(grab.crosshairPosition3D, line.GetPosition(1));
 
-		Older.Press("Grab");
+		InLevel.Press("Grab");
 		Assert.False(grab.hasAlreadyAnObject);
 		Assert.False(box.GetComponent<Rigidbody2D>().isKinematic);
 	}
