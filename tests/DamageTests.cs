@@ -7,8 +7,6 @@ public class DamageTests
 {
 	static PlayerDamageRegistration Damage { get { return PlayerControl.instance.PlayerDamageReg; } }
 
-	static GameObject Child(string parent, string name) { return GameObject.Find(parent).transform.Find(name).gameObject; }
-
 	// A scene where one hit kills, with a checkpoint at x 10.
 	static void OneHealth(LevelScene level)
 	{
@@ -109,14 +107,14 @@ public class DamageTests
 		Scenes.PlayerTouches("Checkpoint");
 		InLevel.Hit(InLevel.Enemy(1f));
 		Host.Frames(3);
-		GameObject failed = Child("UICanvases/LevelFailed", "LevelFailedPopup");
+		GameObject failed = InLevel.Child("UICanvases/LevelFailed", "LevelFailedPopup");
 		Assert.True(failed.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 
 		Scenes.Tap("ContinueButton");
 		Assert.Equal(staminaAfter, Stamina.Value);
 		Assert.Equal(!continued, failed.activeSelf);
-		Assert.Equal(!continued, Child("UICanvases/LevelFailed", "OutOfStaminaPopup").activeSelf);
+		Assert.Equal(!continued, InLevel.Child("UICanvases/LevelFailed", "OutOfStaminaPopup").activeSelf);
 		if (continued) {
 			Assert.Equal(1, Damage.Health);
 			Assert.Equal(new Vector3(10f, 0.5f, 0f), InLevel.Form.Position);
@@ -137,7 +135,7 @@ public class DamageTests
 		InLevel.Hit(InLevel.Enemy(1f));
 		Host.Frames(3);
 
-		Assert.True(Child("UICanvases/LevelFailed", "LevelFailedPopup").activeSelf);
+		Assert.True(InLevel.Child("UICanvases/LevelFailed", "LevelFailedPopup").activeSelf);
 		Assert.Equal(0.5f, level.Control.JellySprite.Drag);
 	}
 }

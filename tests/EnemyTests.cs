@@ -35,16 +35,6 @@ static class Arena
 		return Prefab("PoisonBullet", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(PoisonBullet));
 	}
 
-	// Ground as the enemies look for it, on the layer named "Ground".
-	public static GameObject Ground(float x, float y, float width, float height)
-	{
-		GameObject go = Obj("Wall", x, y, typeof(BoxCollider2D));
-		go.tag = "Ground";
-		go.layer = LayerMask.NameToLayer("Ground");
-		go.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
-		return go;
-	}
-
 	public static Collider2D Tagged(string tag, string name = "Hit")
 	{
 		GameObject go = Obj(name, 0f, -20f, typeof(BoxCollider2D));
@@ -107,8 +97,8 @@ public class EnemyTests
 	{
 		GameObject bird = null;
 		Arena.Level(() => {
-			Arena.Ground(20f, -0.5f, 20f, 1f);
-			Arena.Ground(23f, 1f, 1f, 2f);
+			Older.Block("Wall", new Vector3(20f, -0.5f, 0f), 20f);
+			Older.Block("Wall", new Vector3(23f, 1f, 0f), 1f, 2f);
 			bird = Enemy("Birdman", 20f, 0.55f, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Animator));
 			Scenes.Add<Birdman>(bird, "bodyCollider", bird.GetComponent<BoxCollider2D>(), "attackSounds", new AudioClip[0], "damageReg", Hurtbox(bird));
 		});
@@ -244,9 +234,9 @@ public class EnemyTests
 	{
 		Cowboy cowboy = null;
 		Arena.Level(() => {
-			Arena.Ground(20f, -0.5f, 20f, 1f);
+			Older.Block("Wall", new Vector3(20f, -0.5f, 0f), 20f);
 			if (wallX != 0f)
-				Arena.Ground(wallX, 1f, 0.5f, 2f);
+				Older.Block("Wall", new Vector3(wallX, 1f, 0f), 0.5f, 2f);
 			GameObject go = Enemy("Cowboy", 20f, 0.55f, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Animator));
 			cowboy = Scenes.Add<Cowboy>(go, "bulletPrefab", Arena.Bullet(), "gunSound", Arena.Clip, "eyeTransform", Scenes.Go("Eye", go.transform).transform,
 				"gunTransform", Scenes.Go("Gun", go.transform).transform, "damageReg", Hurtbox(go));
@@ -462,7 +452,7 @@ public class EnemyTests
 		Assert.NotEqual(0.5f, bullet.transform.position.y);
 
 		Arena.Trigger(bullet.gameObject, Arena.Player);
-		Arena.Trigger(other.gameObject, Arena.Ground(-2f, -5f, 1f, 1f).GetComponent<Collider2D>());
+		Arena.Trigger(other.gameObject, Older.Block("Wall", new Vector3(-2f, -5f, 0f), 1f).GetComponent<Collider2D>());
 		Host.Frame();
 		Assert.Equal(4, Arena.Damage.Health);
 		Assert.True(bullet == null && other == null);

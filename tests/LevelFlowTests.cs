@@ -6,8 +6,6 @@ using Xunit;
 
 public class LevelFlowTests
 {
-	static GameObject Child(string parent, string name) { return GameObject.Find(parent).transform.Find(name).gameObject; }
-
 	static Animator Anim(string name) { return GameObject.Find(name).GetComponent<Animator>(); }
 
 	static void Scene(Action build)
@@ -33,11 +31,11 @@ public class LevelFlowTests
 	public void PauseStopsTimeResumeHidesRestartCostsOneStaminaAndBackLoadsPlanetSelection()
 	{
 		InLevel.Load();
-		GameObject pause = Child("UICanvases/InGameCanvas", "PauseScreen");
+		GameObject pause = InLevel.Child("UICanvases/InGameCanvas", "PauseScreen");
 		Scenes.Tap("PauseButton");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(pause.activeSelf);
-		Assert.False(Child("UICanvases/CanvasForJoystick", "LeftSideControl").activeSelf);
+		Assert.False(InLevel.Child("UICanvases/CanvasForJoystick", "LeftSideControl").activeSelf);
 		Scenes.Tap("ResumeButton");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(pause.activeSelf);
@@ -74,7 +72,7 @@ public class LevelFlowTests
 		Host.Frame();
 
 		Assert.Equal(restarted ? 2 : 1, Host.SceneLog.Count);
-		Assert.Equal(!restarted, Child("UICanvases/LevelFailed", "OutOfStaminaPopup").activeSelf);
+		Assert.Equal(!restarted, InLevel.Child("UICanvases/LevelFailed", "OutOfStaminaPopup").activeSelf);
 		Assert.Equal(before, Stamina.Value);
 	}
 

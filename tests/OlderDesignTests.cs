@@ -42,13 +42,14 @@ static class Older
 		Host.Frame();
 	}
 
-	public static GameObject Block(string name, Vector3 position, float width)
+	// Ground as the movers and the enemies look for it, on the layer named "Ground".
+	public static GameObject Block(string name, Vector3 position, float width, float height = 1f)
 	{
 		GameObject go = Scenes.Go(name, null, typeof(BoxCollider2D));
 		go.tag = "Ground";
 		go.layer = Scenes.GroundLayer;
 		go.transform.position = position;
-		go.GetComponent<BoxCollider2D>().size = new Vector2(width, 1f);
+		go.GetComponent<BoxCollider2D>().size = new Vector2(width, height);
 		return go;
 	}
 

@@ -23,6 +23,9 @@ static class InLevel
 		return built;
 	}
 
+	// An object of the level that may be hidden, found through its parent.
+	public static GameObject Child(string parent, string name) { return GameObject.Find(parent).transform.Find(name).gameObject; }
+
 	public static ICharControl Form { get { return PlayerControl.instance.CurrentCharControl; } }
 
 	public static GameObject Enemy(float dx)
