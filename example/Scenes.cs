@@ -189,9 +189,9 @@ public static class Scenes
 			"jumpSound", new AudioClip(), "transformSound", new AudioClip(), "deathSound", new AudioClip());
 		whalter.groundMask = 1 << GroundLayer;
 		Collisions(water);
-		Phrost phrost = Form<Phrost>(player.transform, "Ice", typeof(BoxCollider2D));
+		Phrost phrost = Form<Phrost>(player.transform, "Phrost", typeof(BoxCollider2D));
 		phrost.groundMask = 1 << GroundLayer;
-		Whisper whisper = Form<Whisper>(player.transform, "Cloud", typeof(CircleCollider2D), "hoverSound", new AudioClip());
+		Whisper whisper = Form<Whisper>(player.transform, "Whisper", typeof(CircleCollider2D), "hoverSound", new AudioClip());
 		whisper.hoverGroundEffect = Go("HoverGroundEffect", whisper.transform, typeof(ParticleSystem));
 		whisper.hoverParticles = Particles("HoverParticles", whisper.transform);
 		Add<PlayerDamageRegistration>(player, "phrostShield", Go("PhrostShield", phrost.transform), "crashParticles", Asset("Crash"),

@@ -10,11 +10,11 @@ public class Bomb : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D other) {
-		// Explodes on a vulnerable player, ground, or any enemy other than the one named
-		// Bomberpunk so it does not blow up on its thrower.
+		// Explodes on a vulnerable player, ground, or any enemy other than a Bomberpunk (spawned
+		// ones are named "Bomberpunk(Clone)") so it does not blow up on its thrower.
 		if ((other.transform.tag == "Player" && !playerDamageReg.IsInvulnerable)
 		    || (other.transform.tag == "Ground")
-		    || (other.transform.tag == "Enemy" && other.transform.name != "Bomberpunk")) {
+		    || (other.transform.tag == "Enemy" && !other.transform.name.StartsWith("Bomberpunk"))) {
 			Die();
 		}
 	}

@@ -155,6 +155,7 @@ public class BossTests
 		Assert.False(pattern.IsActive());
 	}
 
+	// The bomberpunk variation: a snorlax, then a bomberpunk whose own bomb spares it (issue 17).
 	[Fact]
 	public void TheSpawnerSendsAPairAndEndsThreeSecondsAfterBothDied()
 	{
@@ -167,18 +168,34 @@ public class BossTests
 					"bodyCollider", torso.GetComponent<Collider2D>(), "smokeEffect", Scenes.Go("Smoke", go.transform, typeof(ParticleSystem)), "attackSound", Arena.Clip);
 				return go;
 			});
-			pattern = Scenes.Add<BossPatternSpawner>(Arena.Obj("Boss", 0f, 3f), "snorlaxPrefab", snorlax, "bomberpunkPrefab", Arena.Prefab("Bomberpunk", typeof(PolygonCollider2D)), "waves", 1);
+			GameObject bomberpunk = Host.Prefab(() => {
+				GameObject go = Scenes.Go("Bomberpunk", null, typeof(PolygonCollider2D), typeof(Animator));
+				go.tag = "Enemy";
+				GameObject bomb = Arena.Prefab("Bomb", typeof(BoxCollider2D));
+				Scenes.Add<Bomb>(bomb, "explosion", Arena.Prefab("Explosion", typeof(Explosion)));
+				Scenes.Add<BomberpunkBehavior>(go, "patrolEndPoint", Scenes.Go("PatrolPoint", go.transform).transform, "bomb", bomb);
+				return go;
+			});
+			pattern = Scenes.Add<BossPatternSpawner>(Arena.Obj("Boss", 0f, 3f), "snorlaxPrefab", snorlax, "bomberpunkPrefab", bomberpunk, "waves", 1);
+			pattern.CurrentVariation = BossPatternSpawner.Variation.Bomberpunk;
 		});
 		pattern.Activate();
 		Host.RunSeconds(1.1f);
-		SnorlaxTerroristBehavior[] pair = Object.FindObjectsOfType<SnorlaxTerroristBehavior>();
-		Assert.Equal(2, pair.Length);
-		Assert.Equal(0f, pair[0].transform.position.x + pair[1].transform.position.x, 3);
+		SnorlaxTerroristBehavior snorlax = Object.FindObjectOfType<SnorlaxTerroristBehavior>();
+		BomberpunkBehavior punk = Object.FindObjectOfType<BomberpunkBehavior>();
+		Assert.True(snorlax.transform.position.x * punk.transform.position.x < 0f);
 
-		Collider2D ground = GameObject.Find("Ground").GetComponent<Collider2D>();
-		Arena.Trigger(pair[0].gameObject, ground);
+		InLevel.Form.Position = new Vector3((punk.transform.position.x + punk.transform.Find("PatrolPoint").position.x) / 2, 0.5f, 0f);
+		Host.RunSeconds(2.2f);
+		Bomb thrown = Object.FindObjectOfType<Bomb>();
+		Arena.Trigger(thrown.gameObject, punk.GetComponent<Collider2D>());
+		Host.Frame();
+		Assert.True(thrown != null);
+
+		Arena.Trigger(snorlax.gameObject, GameObject.Find("Ground").GetComponent<Collider2D>());
 		Host.RunSeconds(1f);
-		Arena.Trigger(pair[1].gameObject, ground);
+		Arena.PowerUp();
+		Arena.Bump(punk.gameObject, Arena.Player);
 		Host.RunSeconds(2.9f);
 		Assert.True(pattern.IsActive());
 		Host.RunSeconds(0.2f);

@@ -82,23 +82,26 @@ public class HazardTests
 		Assert.Same(water, point.transform.parent);
 	}
 
+	// The older design's ice form ("Ice(Clone)" once the jelly turns into it).
 	[Fact]
 	public void ATrampolineBouncesTheIceOnceUntilItsImmunityEnds()
 	{
 		GameObject trampoline = null;
-		Arena.Level(() => trampoline = Scenes.Add<Trampoline>(Arena.Obj("Trampoline", 3f, 0f, typeof(BoxCollider2D)),
+		Fresh.Game();
+		Older.Load(() => trampoline = Scenes.Add<Trampoline>(Arena.Obj("Trampoline", 3f, 0f, typeof(BoxCollider2D)),
 			"xForce", 10f, "yForce", 500f, "immunityTime", 1f).gameObject);
-		Arena.Form(PlayerControl.State.Ice, 3f, 0.5f);
-		Rigidbody2D ice = Arena.Player.attachedRigidbody;
+		Older.Player.GetComponent<PlayerTransform>().TransformToIce();
+		Collider2D body = Older.Follow.target.GetComponent<Collider2D>();
+		Rigidbody2D ice = body.attachedRigidbody;
 		ice.velocity = new Vector2(2f, -3f);
-		Arena.Trigger(trampoline, Arena.Player);
-		Arena.Trigger(trampoline, Arena.Player);
+		Arena.Trigger(trampoline, body);
+		Arena.Trigger(trampoline, body);
 		Assert.Equal(0.2f, ice.velocity.x, 3);
 		Assert.Equal(10f, ice.velocity.y, 3);
 
 		Host.RunSeconds(1.1f);
 		ice.velocity = Vector2.zero;
-		Arena.Trigger(trampoline, Arena.Player);
+		Arena.Trigger(trampoline, body);
 		Assert.Equal(10f, ice.velocity.y, 3);
 	}
 

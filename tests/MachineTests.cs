@@ -124,7 +124,6 @@ public class MachineTests
 			Reader(20.4f, 11f, PlayerControl.State.Water, true, GameObject.Find("Turbine")).gameObject.layer = 26;
 		});
 		Arena.Form(PlayerControl.State.Ice, 24f, 1f);
-		PlayerControl.instance.phrostScript.name = "Phrost";
 		Host.RunSeconds(1f);
 		LineRenderer line = GameObject.Find("Laser").GetComponent<LineRenderer>();
 		Assert.Equal(new Vector3(24f, 1f, 0f), line.GetPosition(1));
@@ -146,7 +145,6 @@ public class MachineTests
 			Scenes.Add<Ostrichman>(bird, "attackSound", Arena.Clip);
 		});
 		Arena.Form(PlayerControl.State.Cloud, 14f, 1f);
-		PlayerControl.instance.whisperScript.name = "Whisper";
 		Host.Frame();
 		Assert.True(bird.GetComponent<Animator>().GetBool("Die"));
 		Host.RunSeconds(1.1f);
@@ -160,23 +158,27 @@ public class MachineTests
 		Assert.Equal(6f, cloud.drag);
 	}
 
+	// The older design's ice form ("Ice(Clone)" once the jelly turns into it) presses the button.
 	[Fact]
 	public void AButtonPressedFromAboveByIceDropsItsTarget()
 	{
 		GameObject target = null, button = null;
 		Sprite down = new Sprite();
-		Arena.Level(() => {
+		Fresh.Game();
+		Older.Load(() => {
 			target = Arena.Obj("buttonTarget", 32f, 3f, typeof(Rigidbody2D), typeof(ButtonTarget));
 			target.GetComponent<Rigidbody2D>().isKinematic = true;
 			button = Arena.Obj("Button", 30f, 0.25f, typeof(SpriteRenderer), typeof(BoxCollider2D));
 			Scenes.Add<ButtonBehaviour>(button, "box_collider2D", button.GetComponent<BoxCollider2D>(), "buttonDownSprite", down);
 		});
-		Arena.Form(PlayerControl.State.Ice, 29f, 0.5f);
-		Arena.Bump(button, Arena.Player);
+		Older.Player.GetComponent<PlayerTransform>().TransformToIce();
+		Transform ice = Older.Follow.target;
+		ice.position = new Vector3(29f, 0.5f, 0f);
+		Arena.Bump(button, ice.GetComponent<Collider2D>());
 		Assert.True(target.GetComponent<Rigidbody2D>().isKinematic);
 
-		InLevel.Form.Position = new Vector3(30f, 1f, 0f);
-		Arena.Bump(button, Arena.Player);
+		ice.position = new Vector3(30f, 1f, 0f);
+		Arena.Bump(button, ice.GetComponent<Collider2D>());
 		Assert.False(target.GetComponent<Rigidbody2D>().isKinematic);
 		Assert.Same(down, button.GetComponent<SpriteRenderer>().sprite);
 		Assert.Equal(0.35f, button.GetComponent<BoxCollider2D>().size.y);

@@ -98,9 +98,11 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void SwipeDirectionPicksTheFormAndRightPicksNone()
+	public void SwipeDirectionPicksTheFormAndRightOrNoSwipePicksNone()
 	{
 		LevelScene level = InLevel.Load();
+		InLevel.Swipe(Vector2.zero);
+		Assert.Equal(PlayerControl.State.Water, level.Control.currentState);
 		InLevel.Swipe(new Vector2(0f, -50f));
 		Assert.Equal(PlayerControl.State.Ice, level.Control.currentState);
 		InLevel.Swipe(new Vector2(-50f, 50f));

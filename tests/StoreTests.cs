@@ -120,6 +120,7 @@ public class StoreTests
 		Scenes.Tap("Buy20");
 		Assert.Equal(20, StoreGoods.StarCoins.GetBalance());
 		Assert.Contains("Seeds IAP event: key=starcoins_20 price=50", log);
+		Assert.Contains(log, line => line.StartsWith("GameAnalytics business event (Google Play): currency=USD amount=50 itemType=starcoins itemId=starcoins_20 "));
 	}
 
 	[Fact]

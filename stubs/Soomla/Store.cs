@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 
 namespace Soomla.Store
@@ -112,7 +114,11 @@ namespace Soomla.Store
 				return;
 			}
 			AssociatedItem.Give(1);
-			StoreEvents.OnMarketPurchase(AssociatedItem, payload, new Dictionary<string, string>());
+			// A paid answer carries the market's receipt of the purchase and its currency.
+			MarketItem.MarketCurrencyCode = "USD";
+			string receipt = "{\"productId\":\"" + MarketItem.ProductId + "\",\"developerPayload\":\"" + payload + "\"}";
+			StoreEvents.OnMarketPurchase(AssociatedItem, payload, new Dictionary<string, string> {
+				{ "originalJson", receipt }, { "signature", Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(receipt))) } });
 		}
 	}
 
@@ -120,7 +126,7 @@ namespace Soomla.Store
 	{
 		public string ProductId;
 		public double Price;
-		/// <summary>The market's local currency code; empty, as the market never answered here.</summary>
+		/// <summary>The market's local currency code; empty until the market answers a purchase as paid.</summary>
 		public string MarketCurrencyCode = string.Empty;
 
 		public MarketItem(string productId, double price)
