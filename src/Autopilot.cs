@@ -68,15 +68,15 @@ public class Autopilot : MonoBehaviour {
 			}
 		}
 
-		if (player.GetComponent<Whisper>()) {
+		if (player.GetComponent<CloudMovement>()) {
 
 			// Cloud arrives within maxDistance of the point in any direction, though the force
 			// still points only right.
-			if(Vector3.Distance(destinationPoint.position, player.GetComponent<Whisper>().GetComponent<Rigidbody2D>().transform.position) > maxDistance)
+			if(Vector3.Distance(destinationPoint.position, player.GetComponent<CloudMovement>().GetComponent<Rigidbody2D>().transform.position) > maxDistance)
 			{
-				if(player.GetComponent<Whisper>().GetComponent<Rigidbody2D>().velocity.x <= maxVelocity)
+				if(player.GetComponent<CloudMovement>().GetComponent<Rigidbody2D>().velocity.x <= maxVelocity)
 				{
-					player.GetComponent<Whisper> ().GetComponent<Rigidbody2D>().AddForce(Vector3.right * moveSpeed * Time.deltaTime);
+					player.GetComponent<CloudMovement> ().GetComponent<Rigidbody2D>().AddForce(Vector3.right * moveSpeed * Time.deltaTime);
 				}
 				CFInput.ctrl.enabled = false;
 			}

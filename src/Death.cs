@@ -88,7 +88,7 @@ public class Death : MonoBehaviour {
 		}
 
 		//paff, nothing left!
-		if(GetComponent<Whisper>())
+		if(GetComponent<CloudMovement>())
 		{
 			// Layer 8 stops colliding with layers 0 and 2 until Update restores them after
 			// respawn.
@@ -101,12 +101,12 @@ public class Death : MonoBehaviour {
 			if(cloudDeathSound && Volume.SoundEnabled)
 				AudioSource.PlayClipAtPoint (cloudDeathSound, transform.position, 1f);
 
-			GetComponent<Whisper>().GetComponent<Renderer>().enabled = false;
-			GetComponent<Whisper>().GetComponent<Rigidbody2D>().isKinematic = true;
+			GetComponent<CloudMovement>().GetComponent<Renderer>().enabled = false;
+			GetComponent<CloudMovement>().GetComponent<Rigidbody2D>().isKinematic = true;
 		}
 
 		// Only jelly and cloud drop a held item; ice is left out.
-		if(GetComponent<LiquidMovement>() || GetComponent<Whisper>())
+		if(GetComponent<LiquidMovement>() || GetComponent<CloudMovement>())
 		{
 			if(GetComponent<Grab>().hasAlreadyAnObject)
 			{

@@ -118,7 +118,7 @@ public class Goal : MonoBehaviour {
 						{
 							player.GetComponent<LiquidMovement>().m_JellySprite.SetKinematic(true,false);
 						}
-						else if(player.GetComponent<Whisper>())
+						else if(player.GetComponent<CloudMovement>())
 						{
 							
 							player.GetComponent<Rigidbody2D>().isKinematic = true;

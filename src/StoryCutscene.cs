@@ -79,7 +79,7 @@ public class StoryCutscene : MonoBehaviour {
                 // kinematic.
                 Player.GetComponent<Rigidbody2D>().isKinematic = false;
             }
-            if (Player.GetComponent<Whisper>()) {
+            if (Player.GetComponent<CloudMovement>()) {
                 Player.GetComponent<Rigidbody2D>().isKinematic = false;
             }
 
@@ -121,7 +121,7 @@ public class StoryCutscene : MonoBehaviour {
                 if (Player.GetComponent<IceMovement>()) {
                     Player.GetComponent<Rigidbody2D>().isKinematic = true;
                 }
-                if (Player.GetComponent<Whisper>()) {
+                if (Player.GetComponent<CloudMovement>()) {
                     Player.GetComponent<Rigidbody2D>().isKinematic = true;
                 }
 
@@ -192,7 +192,7 @@ public class StoryCutscene : MonoBehaviour {
         if (player.GetComponent<IceMovement>()) {
             player.GetComponent<Rigidbody2D>().isKinematic = false;
         }
-        if (player.GetComponent<Whisper>()) {
+        if (player.GetComponent<CloudMovement>()) {
             player.GetComponent<Rigidbody2D>().isKinematic = false;
         }
 

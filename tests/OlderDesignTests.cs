@@ -26,7 +26,7 @@ static class Older
 				ice = Ice("Ice");
 				liquid = Jelly_("Liquid");
 				Scenes.Set(liquid.GetComponent<LiquidMovement>(), "m_JellySprite", liquid.GetComponent<JellySprite>());
-				cloud = Form("Cloud", typeof(Rigidbody2D), typeof(CircleCollider2D));
+				cloud = Form("Cloud", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(CloudMovement));
 				foreach (GameObject form in new[] { ice, liquid, cloud })
 					Transforms(form);
 				return ice;
@@ -150,6 +150,37 @@ public class OlderDesignTests
 		Assert.True(Older.Player.GetComponent<Renderer>().enabled);
 		Assert.False(Older.Jelly.CentralPoint.Body2D.isKinematic);
 		Assert.Equal(100f, Older.Follow.waterAmount);
+	}
+
+	// Issue 16: the cloud flies where the stick points at no more than its top speed.
+	[Fact]
+	public void TheCloudFliesWithTheStickTheCameraFollowsAndAfterItsDeathItComesBackAtTheRespawnPoint()
+	{
+		Fresh.Game();
+		GameObject point = null;
+		Older.Load(() => point = Older.Point("Respawn1", 5f));
+		Older.Player.GetComponent<PlayerTransform>().TransformToCloud();
+		Host.Frame();
+		GameObject cloud = GameObject.FindWithTag("Player");
+		Assert.Same(Older.Follow.target.gameObject, cloud);
+		Host.Input.SetAxis("Horizontal", -1f);
+		Host.Input.SetAxis("Vertical", 1f);
+		Host.RunSeconds(3f);
+		Host.Input.SetAxis("Horizontal", 0f);
+		Host.Input.SetAxis("Vertical", 0f);
+		Assert.True(cloud.GetComponent<Rigidbody2D>().velocity == new Vector2(-1f, 1f).normalized * 10f);
+		cloud.transform.position = new Vector3(3f, 4f, 0f);
+		Host.RunSeconds(2f);
+		Assert.Equal(4f, Older.Follow.transform.position.y, 2);
+
+		point.SendMessage("OnTriggerEnter2D", cloud.GetComponent<Collider2D>());
+		cloud.GetComponent<Death>().Die();
+		Assert.False(cloud.GetComponent<Renderer>().enabled);
+		Assert.True(cloud.GetComponent<Rigidbody2D>().isKinematic);
+		Host.RunSeconds(2.1f);
+		Assert.Equal(new Vector3(5f, 0.5f, 0f), cloud.transform.position);
+		Assert.True(cloud.GetComponent<Renderer>().enabled);
+		Assert.False(cloud.GetComponent<Rigidbody2D>().isKinematic);
 	}
 
 	[Fact]
