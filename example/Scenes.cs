@@ -182,7 +182,8 @@ public static class Scenes
 		GameObject player = Go("Player", null, typeof(AudioSource));
 		player.tag = "Player";
 		player.transform.position = position;
-		GameObject water = Go("Water", player.transform, typeof(SpriteRenderer));
+		// The jelly keeps this Rigidbody2D at its body's velocity: PlayerCollisionDetection's piston rule reads it.
+		GameObject water = Go("Water", player.transform, typeof(SpriteRenderer), typeof(Rigidbody2D));
 		water.tag = "Player";
 		UnityJellySprite jelly = water.AddComponent<UnityJellySprite>();
 		Whalter whalter = Add<Whalter>(water, "deathParticles", Asset("WaterDeath"), "powerUpEffect", Particles("PowerUpEffect", water.transform),

@@ -18,7 +18,6 @@ public class DamageTests
 	public void EnemyHitCostsOneHealthAndKnocksBackThenHitsAreIgnoredUntilRecovered()
 	{
 		InLevel.Load();
-		InLevel.Swipe(new Vector2(0f, 50f));
 		GameObject enemy = InLevel.Enemy(1f);
 
 		InLevel.Hit(enemy);

@@ -408,7 +408,8 @@ public class EnemyTests
 		Assert.True(explosion == null);
 	}
 
-	// Each accepted hit is followed by 1.5 s in which hits are ignored; other contacts never count.
+	// Each accepted hit is followed by 1.5 s in which hits are ignored; the jelly's outer points hurt,
+	// its central body never does.
 	[Fact]
 	public void DamageRegistrationTakesOneHitPerRecoveryAndKillsAtTheThird()
 	{
@@ -418,12 +419,11 @@ public class EnemyTests
 			enemy = Enemy("Enemy", 20f, 0.5f, typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Animator));
 			hurtbox = Hurtbox(enemy);
 		});
-		Collider2D poison = Arena.Tagged("Poison");
 		Arena.Trigger(hurtbox.gameObject, Arena.Player);
-		Arena.Trigger(hurtbox.gameObject, poison);
-		hurtbox.SendMessage("OnTriggerStay2D", poison);
+		Arena.Trigger(hurtbox.gameObject, GameObject.Find("Water Ref Point 1").GetComponent<Collider2D>());
 		Host.RunSeconds(1.6f);
 		Arena.Trigger(hurtbox.gameObject, Arena.Tagged("Enemy", "Explosion(Clone)"));
+		hurtbox.SendMessage("OnTriggerStay2D", Arena.Tagged("Poison"));
 		Host.RunSeconds(1.6f);
 		Assert.True(enemy.GetComponent<Collider2D>().enabled);
 

@@ -36,10 +36,10 @@ static class InLevel
 		return enemy;
 	}
 
-	// An enemy's body touches the current form (ice and cloud carry their own collider and rigidbody).
+	// An enemy's body touches the current form's collider (the water form's is its jelly's body).
 	public static void Hit(GameObject enemy)
 	{
-		((Component)Form).gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(enemy.GetComponent<Collider2D>(), Scenes.PlayerCollider()));
+		Scenes.PlayerCollider().SendMessage("OnCollisionEnter2D", new Collision2D(enemy.GetComponent<Collider2D>(), Scenes.PlayerCollider()));
 	}
 
 	static void Pointer<T>(GameObject target, Vector2 press, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler

@@ -1,9 +1,11 @@
 // Stand-in for the Jelly Sprites asset (not rebuilt), with the members of the game's modified
 // copy that the scripts call. The real asset draws a soft body held together by many physics
-// points; here the body is its central point alone: a child "<name> Central Ref Point" with a
-// Rigidbody2D and a CircleCollider2D, tagged and layered as its owner. The sprite's object
-// follows that body every frame, and the body's collisions reach the owner as
-// OnJellyCollision*2D messages. Nothing is drawn.
+// points; here the body is a central point, a child "<name> Central Ref Point", and four outer
+// points "<name> Ref Point <n>" around it at the body's radius, each with a Rigidbody2D and a
+// CircleCollider2D, tagged and layered as its owner. There is no physics: the outer points are kept
+// at their offsets from the central body, and the sprite's object follows that body (a Rigidbody2D
+// of its own takes the body's velocity) every frame. Every point hands its contacts on to the
+// sprite's object under their own names, and collisions also as OnJellyCollision*2D. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -43,16 +45,30 @@ public class JellySprite : MonoBehaviour
 	{
 		public JellySprite Jelly;
 
-		void OnCollisionEnter2D(Collision2D collision) { Relay("OnJellyCollisionEnter2D", collision); }
-		void OnCollisionStay2D(Collision2D collision) { Relay("OnJellyCollisionStay2D", collision); }
-		void OnCollisionExit2D(Collision2D collision) { Relay("OnJellyCollisionExit2D", collision); }
+		void OnCollisionEnter2D(Collision2D collision) { Collided("CollisionEnter2D", collision); }
+		void OnCollisionStay2D(Collision2D collision) { Collided("CollisionStay2D", collision); }
+		void OnCollisionExit2D(Collision2D collision) { Collided("CollisionExit2D", collision); }
+		void OnTriggerEnter2D(Collider2D other) { Relay("OnTriggerEnter2D", other); }
+		void OnTriggerStay2D(Collider2D other) { Relay("OnTriggerStay2D", other); }
+		void OnTriggerExit2D(Collider2D other) { Relay("OnTriggerExit2D", other); }
 
-		void Relay(string message, Collision2D collision)
+		void Collided(string contact, Collision2D collision)
+		{
+			Relay("On" + contact, collision);
+			Relay("OnJelly" + contact, new JellyCollision2D { Collision2D = collision });
+		}
+
+		void Relay(string message, object value)
 		{
 			if (Jelly)
-				Jelly.SendMessage(message, new JellyCollision2D { Collision2D = collision }, SendMessageOptions.DontRequireReceiver);
+				Jelly.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
+
+	const int OuterPoints = 4;
+	// Whalter's ground rays are spaced at half the body's radius.
+	const float BodyRadius = 0.25f;
+	const float OuterPointRadius = 0.1f;
 
 	public bool m_FlipX;
 	public float Friction = 0.5f;
@@ -64,19 +80,34 @@ public class JellySprite : MonoBehaviour
 
 	protected void Awake()
 	{
-		GameObject point = new GameObject(name + " Central Ref Point");
+		CentralPoint = AddPoint(name + " Central Ref Point", BodyRadius);
+		ReferencePoints = new List<ReferencePoint> { CentralPoint };
+		for (int n = 1; n <= OuterPoints; n++)
+			ReferencePoints.Add(AddPoint(name + " Ref Point " + n, OuterPointRadius));
+		PlacePoints(transform.position);
+		InitMass();
+	}
+
+	ReferencePoint AddPoint(string pointName, float radius)
+	{
+		GameObject point = new GameObject(pointName);
 		point.tag = gameObject.tag;
 		point.layer = gameObject.layer;
 		point.transform.parent = transform;
-		point.transform.localPosition = Vector3.zero;
 		point.AddComponent<Rigidbody2D>();
-		// Whalter's ground rays are spaced at half this radius.
-		point.AddComponent<CircleCollider2D>().radius = 0.25f;
-		CentralPoint = new ReferencePoint(point);
-		ReferencePoints = new List<ReferencePoint> { CentralPoint };
-		ContactRelay relay = point.AddComponent<ContactRelay>();
-		relay.Jelly = this;
-		InitMass();
+		point.AddComponent<CircleCollider2D>().radius = radius;
+		point.AddComponent<ContactRelay>().Jelly = this;
+		return new ReferencePoint(point);
+	}
+
+	/// <summary>The central point at position, the outer points evenly around it at the body's radius.</summary>
+	void PlacePoints(Vector3 position)
+	{
+		CentralPoint.transform.position = position;
+		for (int i = 1; i < ReferencePoints.Count; i++) {
+			float angle = 2f * Mathf.PI * (i - 1) / OuterPoints;
+			ReferencePoints[i].transform.position = position + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0f) * BodyRadius;
+		}
 	}
 
 	/// <summary>The sprite is drawn where its body is.</summary>
@@ -84,8 +115,11 @@ public class JellySprite : MonoBehaviour
 	{
 		Vector3 position = CentralPoint.transform.position;
 		transform.position = position;
-		// The point may still be a child: moving the sprite moved it too.
-		CentralPoint.transform.position = position;
+		// The points may still be children: moving the sprite moved them too.
+		PlacePoints(position);
+		Rigidbody2D body = GetComponent<Rigidbody2D>();
+		if (body)
+			body.velocity = CentralPoint.Body2D.velocity;
 	}
 
 	/// <summary>Applies the drag setting to the body.</summary>
@@ -102,7 +136,7 @@ public class JellySprite : MonoBehaviour
 	public void SetPosition(Vector3 position, bool resetVelocity)
 	{
 		transform.position = position;
-		CentralPoint.transform.position = position;
+		PlacePoints(position);
 		if (resetVelocity)
 		{
 			CentralPoint.Body2D.velocity = Vector2.zero;
@@ -121,15 +155,16 @@ public class JellySprite : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The flag chooses how the real asset spreads the push over its many points; with the central
-	/// point alone, the push goes to that body either way.
+	/// The flag chooses how the real asset spreads the push over its many points; here only the
+	/// central body moves (the outer points keep their places around it), so the push goes to that
+	/// body either way.
 	/// </summary>
 	public void AddForce(Vector2 force, bool centralPointOnly)
 	{
 		CentralPoint.Body2D.AddForce(force);
 	}
 
-	/// <summary>Same as AddForce: with the central point alone, the flag makes no difference.</summary>
+	/// <summary>Every point; as in AddForce, the flag makes no difference here.</summary>
 	public void SetKinematic(bool kinematic, bool centralPointOnly)
 	{
 		foreach (ReferencePoint point in ReferencePoints)
