@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Older player: the "Grab" button picks up a touched "Pickable" object and holds it at the
-/// crosshair, holdDistance in front of the player. The button again, or DropItemOnStateChange,
-/// lets it go.
+/// crosshair, holdDistance in front of the player, and puts it into the main camera's Inventory. The
+/// button again, or DropItemOnStateChange, lets it go and takes it out.
 /// </summary>
 public class Grab : MonoBehaviour {
 
@@ -39,6 +39,7 @@ public class Grab : MonoBehaviour {
 	void PickUp (GameObject item) {
 		heldObject = item;
 		hasAlreadyAnObject = true;
+		Camera.main.GetComponent<Inventory>().AddItem(item);
 		// Held objects are carried, not pushed around by physics.
 		if(heldObject.GetComponent<Rigidbody2D>())
 			heldObject.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -47,6 +48,7 @@ public class Grab : MonoBehaviour {
 	public void DropItemOnStateChange () {
 		if(heldObject && heldObject.GetComponent<Rigidbody2D>())
 			heldObject.GetComponent<Rigidbody2D>().isKinematic = false;
+		Camera.main.GetComponent<Inventory>().RemoveItem(heldObject);
 		heldObject = null;
 		hasAlreadyAnObject = false;
 	}

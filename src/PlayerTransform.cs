@@ -13,6 +13,17 @@ public class PlayerTransform : MonoBehaviour
 	
 	public GameObject poofEffect;
 	
+	// The zones ICE, LIQUID and CLOUD stand for the buttons that choose the form.
+	void Update()
+	{
+		if(CFInput.GetButtonDown("Ice"))
+			TransformToIce();
+		else if(CFInput.GetButtonDown("Liquid"))
+			TransformToLiquid();
+		else if(CFInput.GetButtonDown("Cloud"))
+			TransformToCloud();
+	}
+	
 	public void TransformToIce()
 	{
 		

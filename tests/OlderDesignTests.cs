@@ -94,6 +94,25 @@ static class Older
 		return go;
 	}
 
+	// An object the Grab button picks up once touched; the Inventory keeps its sprite's texture.
+	public static GameObject Pickable(string name, float x, params Type[] components)
+	{
+		GameObject go = Thing(name, x, components);
+		go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+		go.AddComponent<BoxCollider2D>();
+		go.tag = "Pickable";
+		return go;
+	}
+
+	// The level's touch zones, each standing for its button ("ICE" for "Ice", "NEXTLEVEL" for "NextLevel").
+	public static TouchController Zones()
+	{
+		TouchController controls = Scenes.Go("Controls").AddComponent<TouchController>();
+		controls.touchZones = Array.ConvertAll(new[] { "STATE", "JUMP", "GRAB", "STICK", "PAUSE", "ICE", "LIQUID", "CLOUD", "NEXTLEVEL", "RESTART" },
+			zone => new TouchZone { name = zone, buttonName = zone == "NEXTLEVEL" ? "NextLevel" : zone[0] + zone.Substring(1).ToLower() });
+		return controls;
+	}
+
 	public static GameObject Point(string name, float x)
 	{
 		GameObject go = Thing(name, x, typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(RespawnPoint));
@@ -117,6 +136,9 @@ static class Older
 	}
 
 	public static void Touch(GameObject trigger, string message = "OnTriggerEnter2D") { Touch(trigger.transform, message); }
+
+	// Another body's contact with the jelly's central point, as Grab hears of it.
+	public static void Bump(GameObject other) { Body.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(other.GetComponent<Collider2D>(), Body)); }
 
 	public static void Hit(GameObject other) { other.SendMessage("OnCollisionEnter2D", new Collision2D(Body, other.GetComponent<Collider2D>())); }
 }

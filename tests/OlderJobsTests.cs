@@ -1,6 +1,5 @@
 // The older design's jobs J25-J28 (forms, respawn points, grab and robots, Goal and high scores),
 // in the level that Older (OlderDesignTests.cs) builds.
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -69,21 +68,30 @@ public class OlderJobsTests
 	public void PlayerTransformSwapsTheFormWithItsVelocityAndTheCameraFollowsIt()
 	{
 		Fresh.Game();
-		Older.Load();
+		TouchController controls = null;
+		Older.Load(() => controls = Older.Zones());
 		Older.Jelly.CentralPoint.Body2D.velocity = new Vector2(5f, 2f);
-		Older.Player.GetComponent<PlayerTransform>().TransformToIce();
-		GameObject ice = Older.Follow.target.gameObject;
+		GameObject ice = Tap(controls, "ICE");
 		Assert.NotNull(ice.GetComponent<IceMovement>());
 		Assert.Equal(new Vector2(5f, 2f), ice.GetComponent<Rigidbody2D>().velocity);
-		Host.Frame();
 		Assert.True(Older.Player == null);
 
-		ice.GetComponent<PlayerTransform>().TransformToLiquid();
-		GameObject jelly = Older.Follow.target.gameObject;
+		GameObject jelly = Tap(controls, "LIQUID");
 		Assert.Equal(new Vector2(5f, 2f), jelly.GetComponent<JellySprite>().CentralPoint.Body2D.velocity);
+		Assert.Equal(new Vector2(1f, 0.4f), Tap(controls, "CLOUD").GetComponent<Rigidbody2D>().velocity);
+		Assert.True(jelly == null);
+	}
+
+	// One tap makes one new form, which the camera follows from then on.
+	static GameObject Tap(TouchController controls, string zone)
+	{
+		controls.GetZone(zone).Press();
 		Host.Frame();
-		jelly.GetComponent<PlayerTransform>().TransformToCloud();
-		Assert.Equal(new Vector2(1f, 0.4f), Older.Follow.target.GetComponent<Rigidbody2D>().velocity);
+		GameObject form = Older.Follow.target.gameObject;
+		Host.Frames(2);
+		Assert.Same(form, Older.Follow.target.gameObject);
+		Assert.Single(Object.FindObjectsOfType<PlayerTransform>());
+		return form;
 	}
 
 	[Fact]
@@ -161,12 +169,11 @@ public class OlderJobsTests
 		Fresh.Game();
 		GameObject box = null;
 		Older.Load(() => {
-			box = Older.Thing("Box", 0.8f, typeof(Rigidbody2D), typeof(BoxCollider2D));
-			box.tag = "Pickable";
+			box = Older.Pickable("Box", 0.8f, typeof(Rigidbody2D));
 			Scenes.Add<CrossHairLine>(Older.Player, "playerPosition", Older.Player.transform);
 		});
 		Grab grab = Older.Player.GetComponent<Grab>();
-		Older.Jelly.CentralPoint.GameObject.SendMessage("OnCollisionEnter2D", new Collision2D(box.GetComponent<Collider2D>(), Older.Body));
+		Older.Bump(box);
 		InLevel.Press("Grab");
 		Assert.True(grab.hasAlreadyAnObject);
 		Assert.True(box.GetComponent<Rigidbody2D>().isKinematic);
@@ -286,12 +293,8 @@ public class OlderJobsTests
 		Older.Load(() => {
 			achievements = Achievements();
 			Scenes.Add<TimerManager>(Older.Follow.gameObject, "timeAttackMode", true);
-			controls = Scenes.Go("Controls").AddComponent<TouchController>();
-			List<TouchZone> zones = new List<TouchZone>();
-			foreach (string zone in new[] { "STATE", "JUMP", "STICK", "PAUSE", "ICE", "LIQUID", "CLOUD", "NEXTLEVEL", "RESTART" })
-				zones.Add(new TouchZone { name = zone, buttonName = zone == "NEXTLEVEL" ? "NextLevel" : zone });
-			zones[7].Disable();
-			controls.touchZones = zones.ToArray();
+			controls = Older.Zones();
+			controls.GetZone("NEXTLEVEL").Disable();
 			Scenes.Go("TimeAttackBlackPixelQuad");
 			goal = Older.Goal("Goal", "timeAttackMode", true, "SceneToLoad", "Level2").gameObject;
 		});
@@ -344,19 +347,24 @@ public class OlderJobsTests
 		Fresh.Game();
 		GameObject key = null, door = null, goal = null;
 		Older.Load(() => {
-			key = Older.Thing("Key", 5f, typeof(SpriteRenderer));
-			key.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), Vector2.zero);
+			key = Older.Pickable("Key", 0.5f);
 			door = Scenes.Go("Door");
 			goal = Older.Goal("Lock", "targetToDestroy", door, "NeededItemName", "Key").gameObject;
 		});
 		Older.Touch(goal);
 		Host.Frame();
 		Assert.False(door == null);
-		Inventory inventory = Camera.main.GetComponent<Inventory>();
-		inventory.AddItem(key);
+		Older.Bump(key);
+		InLevel.Press("Grab");
+		InLevel.Press("Grab");
+		Older.Touch(goal);
+		Host.Frame();
+		Assert.False(door == null);
+		InLevel.Press("Grab");
 		Older.Touch(goal);
 		Host.Frame();
 		Assert.True(door == null);
+		Inventory inventory = Camera.main.GetComponent<Inventory>();
 		Assert.Empty(inventory.AllItems());
 		Assert.Empty(inventory.AllTextures());
 	}
