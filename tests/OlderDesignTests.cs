@@ -137,9 +137,6 @@ static class Older
 
 	public static void Touch(GameObject trigger, string message = "OnTriggerEnter2D") { Touch(trigger.transform, message); }
 
-	// Another body's contact with the jelly's central point, as Grab hears of it.
-	public static void Bump(GameObject other) { Body.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(other.GetComponent<Collider2D>(), Body)); }
-
 	public static void Hit(GameObject other) { other.SendMessage("OnCollisionEnter2D", new Collision2D(Body, other.GetComponent<Collider2D>())); }
 }
 

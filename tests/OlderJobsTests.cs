@@ -173,7 +173,7 @@ public class OlderJobsTests
 			Scenes.Add<CrossHairLine>(Older.Player, "playerPosition", Older.Player.transform);
 		});
 		Grab grab = Older.Player.GetComponent<Grab>();
-		Older.Bump(box);
+		Arena.Bump(Older.Body.gameObject, box.GetComponent<Collider2D>());
 		InLevel.Press("Grab");
 		Assert.True(grab.hasAlreadyAnObject);
 		Assert.True(box.GetComponent<Rigidbody2D>().isKinematic);
@@ -354,7 +354,7 @@ public class OlderJobsTests
 		Older.Touch(goal);
 		Host.Frame();
 		Assert.False(door == null);
-		Older.Bump(key);
+		Arena.Bump(Older.Body.gameObject, key.GetComponent<Collider2D>());
 		InLevel.Press("Grab");
 		InLevel.Press("Grab");
 		Older.Touch(goal);
