@@ -32,6 +32,9 @@ public class AudioManager : MonoBehaviour {
     private void Awake() {
         if (_instance == null) {
             _instance = this;
+        } else if (_instance != this) {
+            Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
 

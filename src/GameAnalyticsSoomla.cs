@@ -13,6 +13,10 @@ public class GameAnalyticsSoomla : MonoBehaviour {
         StoreEvents.OnMarketPurchase += OnMarketPurchase;
     }
 
+    void OnDestroy () {
+        StoreEvents.OnMarketPurchase -= OnMarketPurchase;
+    }
+
     /// <summary>
     /// Only market purchases are reported; items bought with virtual currency return early.
     /// </summary>
@@ -43,7 +47,7 @@ public class GameAnalyticsSoomla : MonoBehaviour {
         if (Application.platform == RuntimePlatform.Android && extra.TryGetValue("originalJson", out googlePlayReceipt) && extra.TryGetValue("signature", out purchaseSignature))
         {
             // Any item other than the premium version is reported under the starcoins category.
-            GameAnalytics.NewBusinessEventGooglePlay(item.MarketCurrencyCode, (int)(item.Price * 100), pvi.ItemId == "premium_version" ? "premium" : "starcoins", pvi.ItemId, string.Empty, googlePlayReceipt, purchaseSignature);
+            GameAnalytics.NewBusinessEventGooglePlay(item.MarketCurrencyCode, (int)System.Math.Round(item.Price * 100), pvi.ItemId == "premium_version" ? "premium" : "starcoins", pvi.ItemId, string.Empty, googlePlayReceipt, purchaseSignature);
         }
     }
 }

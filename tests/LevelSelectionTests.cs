@@ -220,6 +220,8 @@ public class LevelSelectionTests
 		Fresh.Game();
 		Application.logMessageReceived += (message, stack, type) => log.Add(message);
 		SoomlaStore.Initialize(new StoreGoods());
+		Object.Destroy(Scenes.Go("StoreEvents", null, typeof(GameAnalyticsSoomla)));
+		Host.Frame();
 		Scenes.Go("StoreEvents", null, typeof(GameAnalyticsSoomla));
 		Host.Frame();
 		SoomlaStore.MarketAnswersPaid = true;
@@ -229,7 +231,7 @@ public class LevelSelectionTests
 			SoomlaStore.MarketAnswersPaid = false;
 		}
 		Assert.Equal(150, StoreGoods.StarCoins.GetBalance());
-		Assert.Contains(log, m => m.StartsWith("Seeds Seeds-IAP event: key=starcoins_150 "));
+		Assert.Single(log, m => m.StartsWith("Seeds Seeds-IAP event: key=starcoins_150 "));
 		Assert.DoesNotContain(log, m => m.StartsWith("Seeds IAP event: key=starcoins_150 "));
 	}
 }

@@ -276,6 +276,10 @@ public class MenuTests
 		Assert.Same(Resources.Load("BGM/3"), audio.MusicSource.clip);
 		Assert.Same(audio, AudioManager.Instance);
 		Assert.Single(Object.FindObjectsOfType<AudioManager>());
+
+		Object.Instantiate(Resources.Load("AudioManager"));
+		Host.Frame();
+		Assert.Same(audio, Assert.Single(Object.FindObjectsOfType<AudioManager>()));
 	}
 
 	[Theory]
