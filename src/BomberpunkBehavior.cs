@@ -212,9 +212,11 @@ public class BomberpunkBehavior : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Unlike Die there is no isDying guard, so repeated contact can run this again.
+	/// Unlike Die there is no isDying guard, since the Dying state already keeps contacts from
+	/// running this again; it sets the flag so that a later Die does nothing.
 	/// </summary>
 	private void Explode() {
+		isDying = true;
 		StopAllCoroutines();
 		state = CritterState.Dying;
 		animator.SetTrigger ("Die");

@@ -58,15 +58,15 @@ public class Boss : MonoBehaviour {
 
     private int _health;
     /// <summary>
-    /// Setting the same value again returns early, so Die runs only on the change that reaches zero
-    /// or below.
+    /// Setting the same value again, or a lower one once at zero or below, returns early, so Die
+    /// runs only on the change that reaches zero or below.
     /// </summary>
     private int Health {
         get {
             return _health;
         }
         set {
-            if (_health == value) { return; }
+            if (_health == value || (_health <= 0 && value < _health)) { return; }
 
             _health = value;
 

@@ -186,6 +186,8 @@ public class Bulbee : MonoBehaviour
 
     public void Die()
     {
+        if (State == BulbeeState.Dying)
+            return;
         StopAllCoroutines();
         State = BulbeeState.Dying;
         animator.SetTrigger("Die");

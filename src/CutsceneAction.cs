@@ -89,8 +89,8 @@ public class CutsceneAction : MonoBehaviour {
 
 	//Move an object
 	private IEnumerator Move() {
-		// Ends on x only, within 0.01. y and z are lerped alongside.
-		while(Mathf.Abs(moveDestination.x - moveTarget.transform.position.x) > 0.01f) {
+		// Ends within 0.01 of the destination; x, y and z are lerped together.
+		while(Vector3.Distance(moveDestination, moveTarget.transform.position) > 0.01f) {
 			float x = Mathf.Lerp(moveTarget.transform.position.x, moveDestination.x, Time.deltaTime * moveSpeed);
 			float y = Mathf.Lerp(moveTarget.transform.position.y, moveDestination.y, Time.deltaTime * moveSpeed);
 			float z = Mathf.Lerp(moveTarget.transform.position.z, moveDestination.z, Time.deltaTime * moveSpeed);

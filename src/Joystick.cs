@@ -37,8 +37,8 @@ public class Joystick : MonoBehaviour {
 		slider = GetComponent<Slider>();
 		sliderHandleImage = handleSlideArea.gameObject.GetComponentInChildren<Image>();
 		// Falls back to 96 when the platform reports no dpi; these half sizes are rect sizes
-		// scaled by dpi.
-		float dpi = Screen.dpi > 0 ? Screen.dpi : 96;
+		// scaled by dpi over 96, so a rect is in pixels of a 96 dpi screen.
+		float dpi = (Screen.dpi > 0 ? Screen.dpi : 96) / 96f;
 		screenWidthHalf = Screen.width * 0.5f;
 		joyWidthHalf = rectTransform.rect.width * 0.5f * dpi;
 		joyHeightHalf = rectTransform.rect.height * 0.5f * dpi;

@@ -86,14 +86,14 @@ public class LazorTest : MonoBehaviour
 			case LaserDirection.LEFT:
 				rfStartPoint = new Vector2 (hit.transform.position.x, hit.point.y);
 				// LEFT and RIGHT use inverse ratios, so a hit at distanceFor90Degrees gives end x
-				// equal to Phrost's x (straight up); at distance 10 with 5, LEFT gives half of
-				// Phrost's x and RIGHT double.
-				rfEndPoint = new Vector2 ((distanceFor90Degrees / hit.distance) * hit.transform.position.x, hit.point.y + maxLaserLength);
+				// equal to Phrost's x (straight up); at distance 10 with 5, LEFT ends half a beam
+				// length left of Phrost and RIGHT a whole one right of it.
+				rfEndPoint = new Vector2 (hit.transform.position.x + (distanceFor90Degrees / hit.distance - 1) * maxLaserLength, hit.point.y + maxLaserLength);
 				break;
 
 			case LaserDirection.RIGHT:
 				rfStartPoint = new Vector2 (hit.transform.position.x, hit.point.y);
-				rfEndPoint = new Vector2 ((hit.distance / distanceFor90Degrees) * hit.transform.position.x, hit.point.y + maxLaserLength);
+				rfEndPoint = new Vector2 (hit.transform.position.x + (hit.distance / distanceFor90Degrees - 1) * maxLaserLength, hit.point.y + maxLaserLength);
 				break;
 
 			case LaserDirection.UP:

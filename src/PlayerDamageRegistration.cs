@@ -216,8 +216,10 @@ public class PlayerDamageRegistration : MonoBehaviour {
 
 	public void ResetPlayer () {
 		// This also kills the heat, shadow-exit, shield and power-up coroutines, so their end
-		// states are restored by hand below.
+		// states are restored by hand below, and a heat level's shade ends again by itself.
 		StopAllCoroutines();
+		if (isHeatLevel && InShadow)
+			this.getOffShadow = StartCoroutine(GetOffShadow());
 		
 		this.isImmobile = false;
 		this.isShielded = true;
@@ -302,7 +304,7 @@ public class PlayerDamageRegistration : MonoBehaviour {
 
 		if (damage == 1)
 		{
-			if (isShielded && PlayerControl.instance.currentState == PlayerControl.State.Ice)
+			if (isShielded && !ignoreShield && PlayerControl.instance.currentState == PlayerControl.State.Ice)
 			{
 				GameObject breakParticle = (GameObject)Instantiate(shieldBreakObj, spawnPos, Quaternion.identity);
 			}

@@ -8,8 +8,8 @@ public class PlayerMotor : MonoBehaviour
     private void UpdateInputMoveDirection()
     {
         Vector2 _inputMoveDir = VCtrlsManager.OneStick.GetVector();
-        // The stick's vertical axis is mapped onto z, leaving y at 0.
-        Vector3 vel = new Vector3(_inputMoveDir.x, 0, _inputMoveDir.y);
+        // The stick's vertical axis stays on y, which the 2D input direction keeps.
+        Vector3 vel = new Vector3(_inputMoveDir.x, _inputMoveDir.y, 0);
 
         // A zero vector is skipped, since dividing by its length would give NaN.
         if (vel != Vector3.zero)

@@ -94,6 +94,9 @@ public class Whisper : MonoBehaviour, ICharControl {
 			hoverGroundParticles.startLifetime = 0.5f;
 			hoverParticles.emissionRate = 25;
 			// Play the sound again when it finishes
+			soundInterval += Time.deltaTime;
+			if(hoverSoundPlaying && soundInterval >= hoverSound.length)
+				hoverSoundPlaying = false;
 			if(!hoverSoundPlaying && soundInterval >= 0.5f) {
 				hoverSoundPlaying = true;
 				soundInterval = 0f;

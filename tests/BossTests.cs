@@ -29,6 +29,7 @@ public class BossTests
 
 	static float Health { get { return GameObject.Find("BossHealthBar").GetComponent<Slider>().value; } }
 
+	// A hit during the delay before destruction pays the summary no second time.
 	[Fact]
 	public void TheBossOpensItsHatchAfterEachPatternAndEndsTheLevelAtNoHealth()
 	{
@@ -46,6 +47,7 @@ public class BossTests
 		Assert.False(hatch.enabled);
 		Host.RunSeconds(8.5f);
 		Assert.True(hatch.enabled);
+		Arena.Trigger(boss.gameObject, Arena.Player);
 		Arena.Trigger(boss.gameObject, Arena.Player);
 		Host.RunSeconds(5f);
 		Assert.True(boss == null);

@@ -72,6 +72,22 @@ public class DamageTests
 		Assert.Equal(4, Damage.Health);
 	}
 
+	// Continuing after a death out of the shade brings the heat back.
+	[Fact]
+	public void HeatBuildsAgainAfterContinuingFromADeathOutOfTheShade()
+	{
+		InLevel.Load(extra: OneHealth);
+		InLevel.Swipe(new Vector2(0f, 50f));
+		GameObject shade = Scenes.Go("Shade", null, typeof(BoxCollider2D));
+		shade.tag = "Shadow";
+		((Component)InLevel.Form).gameObject.SendMessage("OnTriggerExit2D", shade.GetComponent<Collider2D>());
+		InLevel.Hit(InLevel.Enemy(1f));
+		Host.Frames(3);
+		Scenes.Tap("ContinueButton");
+		Host.RunSeconds(1f);
+		Assert.True(GameObject.Find("HeatBar").GetComponent<HealthBar>().Value > 0.5f);
+	}
+
 	[Fact]
 	public void PowerUpItemMakesThePlayerInvulnerableForFifteenSeconds()
 	{

@@ -265,6 +265,17 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void MoveStraightUpReachesItsDestination()
+	{
+		Cutscene(0f);
+		CutsceneAction move = GameObject.Find("Cutscene").GetComponent<CutscenesManager>().ActionExecutionOrder[1];
+		move.moveDestination = new Vector3(10f, 6f, 0f);
+		move.EnableAction();
+		Host.RunSeconds(3f);
+		Assert.Equal(6f, GameObject.Find("Blob").transform.position.y, 1);
+	}
+
+	[Fact]
 	public void CutsceneExitLoadsPlanetSelectionAfterItsLength()
 	{
 		Scene(() => Scenes.Go("CutsceneExit").AddComponent<CutsceneExit>());

@@ -121,7 +121,7 @@ public class MachineTests
 		Arena.Level(() => {
 			Laser(LazorTest.LaserDirection.RIGHT);
 			Engine(out wind, out _);
-			Reader(20.4f, 11f, PlayerControl.State.Water, true, GameObject.Find("Turbine")).gameObject.layer = 26;
+			Reader(21.2f, 11f, PlayerControl.State.Water, true, GameObject.Find("Turbine")).gameObject.layer = 26;
 		});
 		Arena.Form(PlayerControl.State.Ice, 24f, 1f);
 		Host.RunSeconds(1f);

@@ -180,10 +180,10 @@ public class PlayerTests
 	[Fact]
 	public void JoystickOverridesTheAxisUntilReleased()
 	{
-		// The scene's joystick: 1 x 1 canvas units, which Joystick scales by the screen's dpi.
+		// The scene's joystick: 96 x 96 units, which Joystick scales by the screen's dpi over 96.
 		InLevel.Load(extra: level => {
-			GameObject.Find("Joystick").GetComponent<RectTransform>().sizeDelta = Vector2.one;
-			GameObject.Find("HandleSlideArea").GetComponent<RectTransform>().sizeDelta = Vector2.one;
+			GameObject.Find("Joystick").GetComponent<RectTransform>().sizeDelta = Vector2.one * 96f;
+			GameObject.Find("HandleSlideArea").GetComponent<RectTransform>().sizeDelta = Vector2.one * 96f;
 		});
 		Host.Input.SetAxis("Horizontal", -1f);
 		InLevel.Joystick(new Vector2(200f, 100f), new Vector2(240f, 100f), false);
