@@ -49,6 +49,7 @@ public class BossPatternSpawner : MonoBehaviour, IBossPattern {
     #region Special
 
     private bool isActive;
+    private bool isSpawning;
     private CircleCollider2D snorlaxCollider;
     private PolygonCollider2D bomberpunkCollider;
     private List<Object> enemies;
@@ -92,6 +93,7 @@ public class BossPatternSpawner : MonoBehaviour, IBossPattern {
 
     private IEnumerator SpawnEnemies() {
         isActive = true;
+        isSpawning = true;
 
         //Spawn each wave as a pair of enemies facing opposite directions
         for (int i = 0; i < waves; i++) {
@@ -104,6 +106,7 @@ public class BossPatternSpawner : MonoBehaviour, IBossPattern {
 
             SpawnEnemy(!isRight, false);
         }
+        isSpawning = false;
     }
 
     private void SpawnEnemy(bool isFacingRight = true, bool isFirstEnemy = true) {
@@ -136,9 +139,8 @@ public class BossPatternSpawner : MonoBehaviour, IBossPattern {
         GameObject bomberpunk = Instantiate(bomberpunkPrefab, new Vector3(m * leftLimit + m * (bomberpunkCollider.bounds.extents.x * 0.5f) + m * extraOffset, height * 0.5f), Quaternion.identity);
 
         Transform patrolPoint = bomberpunk.transform.FindChild("PatrolPoint");
-        // The patrol point is set in local space, so its mirrored x is relative to the spawned
-        // enemy.
-        patrolPoint.localPosition = new Vector3(m * rightLimit - (m * bomberpunkCollider.bounds.extents.x * 0.5f) - m * extraOffset, height * 0.5f);
+        // The patrol point is set in world space, at the opposite wall from the spawn.
+        patrolPoint.position = new Vector3(m * rightLimit - (m * bomberpunkCollider.bounds.extents.x * 0.5f) - m * extraOffset, height * 0.5f);
 
         var script = bomberpunk.GetComponent<BomberpunkBehavior>();
         script.BomberpunkDied += OnEnemyDied;
@@ -170,7 +172,7 @@ public class BossPatternSpawner : MonoBehaviour, IBossPattern {
     private void OnEnemyDied(GameObject enemy) {
         enemies.Remove(enemy);
         // Completion waits until every tracked enemy has died, including ones from later waves.
-        if (enemies.Count == 0) {
+        if (enemies.Count == 0 && !isSpawning) {
             StartCoroutine(DelayCompletion());
         }
     }

@@ -74,9 +74,9 @@ public class PoisonPipe : MonoBehaviour {
 			GameObject bullet = (GameObject)Instantiate(poisonBulletPrefab, bulletStartPos.position, Quaternion.identity);
 			PoisonBullet script = bullet.GetComponent<PoisonBullet>();
 			script.IsReflectable = false;
-			// A z quaternion component of about -0.7071 means a -90 degree rotation, and only that
-			// exact value reverses the bullet.
-			if (transform.rotation.z == -0.7071068f) {
+			// A -90 degree rotation (270 in Euler angles, whichever sign the quaternion is stored with)
+			// reverses the bullet.
+			if (Mathf.Round(transform.eulerAngles.z) == 270f) {
 				script.direction = -1;	
 			}
 		}

@@ -21,6 +21,9 @@ public class Turbine : EngineTarget
         base.ActivateTask(obj, activate);
 
         wind.SetActive(activate);
-        turbine3D.Play();
+        if (activate)
+            turbine3D.Play();
+        else
+            turbine3D.Stop();
     }
 }

@@ -157,7 +157,8 @@ public class BossTests
 		Assert.False(pattern.IsActive());
 	}
 
-	// The bomberpunk variation: a snorlax, then a bomberpunk whose own bomb spares it (issue 17).
+	// The bomberpunk variation: a snorlax, then a bomberpunk whose own bomb spares it (issue 17) and
+	// whose patrol ends at the far wall (issue 24, item 15).
 	[Fact]
 	public void TheSpawnerSendsAPairAndEndsThreeSecondsAfterBothDied()
 	{
@@ -186,8 +187,10 @@ public class BossTests
 		SnorlaxTerroristBehavior snorlax = Object.FindObjectOfType<SnorlaxTerroristBehavior>();
 		BomberpunkBehavior punk = Object.FindObjectOfType<BomberpunkBehavior>();
 		Assert.True(snorlax.transform.position.x * punk.transform.position.x < 0f);
+		Vector3 end = punk.transform.Find("PatrolPoint").position;
+		Assert.True(end.x * punk.transform.position.x < 0f && end.y == 4f);
 
-		InLevel.Form.Position = new Vector3((punk.transform.position.x + punk.transform.Find("PatrolPoint").position.x) / 2, 0.5f, 0f);
+		InLevel.Form.Position = new Vector3((punk.transform.position.x + end.x) / 2, 0.5f, 0f);
 		Host.RunSeconds(2.2f);
 		Bomb thrown = Object.FindObjectOfType<Bomb>();
 		Arena.Trigger(thrown.gameObject, punk.GetComponent<Collider2D>());

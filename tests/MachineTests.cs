@@ -26,6 +26,7 @@ public class MachineTests
 			"redLamp", lamp);
 	}
 
+	// Issue 24, item 12: the turbine's sound stops with it.
 	[Fact]
 	public void AnOnOffButtonsEngineRunsTheTurbineAndDoorUntilPressedAgain()
 	{
@@ -44,6 +45,7 @@ public class MachineTests
 		Host.RunSeconds(1.1f);
 		Arena.Trigger(button, Arena.Player);
 		Assert.False(wind.activeSelf);
+		Assert.False(GameObject.Find("Turbine").GetComponent<AudioSource>().isPlaying);
 	}
 
 	// A one-shot button stays pressed until reset (the boss resets and locks its buttons).
