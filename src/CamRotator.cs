@@ -40,7 +40,10 @@ public class CamRotator : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		Swipe ();
+		// A swipe turns by the treshold extra again, after the sandbox step's fixed 5 degrees.
+		if (Swipe ()) {
+			angle = 360f / numLevels + treshold;
+		}
 		if (ShowSandbox) {
 			curAngle = 0f;
 			angle = 360f / numLevels + 5f;

@@ -32,12 +32,13 @@ public class Death : MonoBehaviour {
 		if (NeedToDie) {
 						deathTimer -= Time.deltaTime;
 						// After respawn the timer is reset and layer 8 collides again with layers
-						// 14, 0 and 2.
+						// 18, 14, 0 and 2.
 						if (deathTimer < 0) {
 								Camera.main.GetComponent<CameraFollow>().RespawnPlayer();
 								NeedToDie = false;
 								deathTimer = origDeathTimer;
 
+								Physics2D.IgnoreLayerCollision (18, 8, false);
 								Physics2D.IgnoreLayerCollision (14, 8, false);
 								Physics2D.IgnoreLayerCollision (0, 8, false);
 								Physics2D.IgnoreLayerCollision (2, 8, false);

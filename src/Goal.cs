@@ -83,7 +83,6 @@ public class Goal : MonoBehaviour {
 					if(!timerScript)
 					{
 						SaveMaxLevelAndMoveToNextScene();	
-						return;
 					}
 					else 
 					{
@@ -170,13 +169,15 @@ public class Goal : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Raises MaxLevel by one from its current value, not to this level's index, so replaying a
-	/// level also raises it.
+	/// Raises MaxLevel to the number of the level it loads ("Level2" gives 2) and never lowers it,
+	/// so replaying a level reached before unlocks nothing more.
 	/// </summary>
 	void SaveMaxLevelAndMoveToNextScene()
 	{
 		int maxLevel = PlayerPrefs.GetInt("MaxLevel", 1);
-		maxLevel++;
+		int nextLevel;
+		if(int.TryParse(SceneToLoad.Replace("Level", ""), out nextLevel) && nextLevel > maxLevel)
+			maxLevel = nextLevel;
 			
 		PlayerPrefs.SetInt("MaxLevel", maxLevel);
 		if(Camera.main.GetComponent<TimerManager>())

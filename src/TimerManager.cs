@@ -14,6 +14,7 @@ public class TimerManager : MonoBehaviour
     int minutes = 0;
     int seconds = 0;
     float fraction = 0;
+    float startTime = 0;
 
     // Use this for initialization
     void Start()
@@ -24,6 +25,7 @@ public class TimerManager : MonoBehaviour
         }
         timerRunning = true;
         Seconds = 0;
+        startTime = Time.time;
         StartCoroutine(PlayTimer());
     }
 
@@ -52,13 +54,13 @@ public class TimerManager : MonoBehaviour
     {
         if (timerRunning)
         {
-            int timeInSeconds = Seconds;
+            // All three fields come from the time since Start, as one clock.
+            int timeInSeconds = (int)(Time.time - startTime);
             // For example, 125 s gives 2 and 5, shown as 02:05.
             minutes = timeInSeconds / 60;
             seconds = timeInSeconds % 60;
-            // The last field comes from Time.time, not from Seconds. For example, 12.3456 s gives
-            // 3456.
-            fraction = (Time.time * 10000) % 10000;
+            // The last field is the rest of that time. For example, 12.3456 s gives 3456.
+            fraction = (int)((Time.time - startTime) * 10000) % 10000;
         }
 
         // Once timerRunning is false, this label keeps the values from the last update.

@@ -169,6 +169,7 @@ public class OlderDesignTests
 		Assert.True(Older.Player.GetComponent<Renderer>().enabled);
 		Assert.False(Older.Jelly.CentralPoint.Body2D.isKinematic);
 		Assert.Equal(100f, Older.Follow.waterAmount);
+		Assert.False(Physics2D.GetIgnoreLayerCollision(18, 8));
 	}
 
 	// Issue 16: the cloud flies where the stick points at no more than its top speed.

@@ -287,6 +287,8 @@ public class OlderJobsTests
 	public void TimeAttackGoalStopsTheClockFreezesThePlayerAndOffersTheNextLevel()
 	{
 		Fresh.Game();
+		// The level starts after the app did; its time counts from the level's start.
+		Host.RunSeconds(0.5f);
 		TouchController controls = null;
 		GameObject goal = null;
 		AchievementManager achievements = null;
@@ -299,12 +301,12 @@ public class OlderJobsTests
 			goal = Older.Goal("Goal", "timeAttackMode", true, "SceneToLoad", "Level2").gameObject;
 		});
 		Host.RegisterScene("Level2", () => { });
-		Host.RunSeconds(3f);
+		Host.RunSeconds(3.25f);
 		Older.Touch(goal);
 		Host.Frame();
 		TimerManager timer = Camera.main.GetComponent<TimerManager>();
 		string time = timer.GetTimeString();
-		Assert.StartsWith("00:03:", time);
+		Assert.StartsWith("00:03:2", time);
 		Host.RunSeconds(2f);
 		Assert.Equal(time, timer.GetTimeString());
 		Assert.True(Older.Jelly.CentralPoint.Body2D.isKinematic);
@@ -332,12 +334,15 @@ public class OlderJobsTests
 				Older.Friend("Friend" + i, 2f + i);
 			goal = Older.Goal("Goal", "SceneToLoad", "Level2", "levelString", "Level1").gameObject;
 		});
+		// A replay: level 3 was reached before, and finishing level 1 unlocks no further.
+		PlayerPrefs.SetInt("MaxLevel", 3);
 		for (int i = 0; i < picked; i++)
 			Older.Touch(GameObject.Find("Friend" + i));
 		Host.Frame();
 		Older.Touch(goal);
 		Assert.Equal(stars, PlayerPrefs.GetInt("Level1_stars", -1));
 		Assert.Equal(picked, Older.Follow.pickUpAmount);
+		Assert.Equal(3, PlayerPrefs.GetInt("MaxLevel"));
 	}
 
 	// Issue 8 item 14: the lock takes the needed item only when the player holds it.

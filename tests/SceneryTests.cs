@@ -101,6 +101,23 @@ public class SceneryTests
 		Assert.Equal(turned, Turned(cam.transform));
 	}
 
+	// After the sandbox step with its fixed 5 degree extra, a swipe turns by the treshold extra.
+	[Fact]
+	public void CamRotatorSwipesByTheTresholdAfterTheSandboxStep()
+	{
+		Fresh.Game();
+		PlayerPrefs.SetInt("MaxLevel", 2);
+		GameObject cam = At("Camera", Vector3.zero);
+		Scenes.Add<CamRotator>(cam, "centerPoint", At("Center", Vector3.up).transform, "numLevels", 4, "treshold", 45f);
+		Host.RunSeconds(3f);
+		float sandbox = Turned(cam.transform);
+		Host.Input.SetMouse(Vector3.zero, 0, true);
+		Host.Frame();
+		Host.Input.SetMouse(Vector3.right, 0, false);
+		Host.RunSeconds(3f);
+		Assert.InRange(Turned(cam.transform) - sandbox, 125f, 145f);
+	}
+
 	static float Turned(Transform t)
 	{
 		float z = t.eulerAngles.z;
