@@ -61,8 +61,9 @@ public class BuildRobot : MonoBehaviour {
     }
 
     void OnCollisionEnter2D(Collision2D other) {
-        // Ground, one-way platforms and the player never cause a turn.
-        if (other.transform.tag != "Ground" && other.transform.tag != "OneWayPlatform" && other.transform.tag != "Player") {
+        // Ground, one-way platforms and the player never cause a turn; while a turn waits, no hit
+        // starts another.
+        if (canMove && other.transform.tag != "Ground" && other.transform.tag != "OneWayPlatform" && other.transform.tag != "Player") {
             StartCoroutine(WaitAndTurn());
         }
     }

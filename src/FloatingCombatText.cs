@@ -40,4 +40,9 @@ public class FloatingCombatText : MonoBehaviour {
         GetComponent<Renderer>().material.color = end;
         yield return null;
     }
+
+    // The material copy made in Start is this text's own, so it goes with it.
+    void OnDestroy() {
+        Destroy(GetComponent<Renderer>().material);
+    }
 }

@@ -97,13 +97,12 @@ public class IceMovement : MonoBehaviour {
 				}
 				
 				float vertPushDownSpeed = ((CFInput.GetAxisRaw("Vertical")) + Input.GetAxisRaw("Vertical")) * ice_mSpeed * Time.deltaTime;
-					// The vertical push depends on horizontal velocity, not vertical; both checks
-					// can pass together only when speed is between -2 and 2.
-					if(currentVelocity <= 2.0f && vertPushDownSpeed > 0)
+					// Each direction is capped separately by the vertical speed, at 2 either way.
+					if(GetComponent<Rigidbody2D>().velocity.y <= 2.0f && vertPushDownSpeed > 0)
 	            	{
 						GetComponent<Rigidbody2D>().AddForce(new Vector3(0, vertPushDownSpeed, 0));
 					}
-					if(currentVelocity >= -2.0f && vertPushDownSpeed < 0)
+					if(GetComponent<Rigidbody2D>().velocity.y >= -2.0f && vertPushDownSpeed < 0)
 	            	{
 						GetComponent<Rigidbody2D>().AddForce(new Vector3(0, vertPushDownSpeed, 0));
 	                }

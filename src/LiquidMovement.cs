@@ -162,11 +162,11 @@ public class LiquidMovement : MonoBehaviour {
 				}
 				
 				float vertPushDownSpeed = ((CFInput.GetAxis("Vertical")) + Input.GetAxis("Vertical")) * movementSpeed * Time.deltaTime;
-					if(currentVelocity <= 2.0f && vertPushDownSpeed > 0)
+					if(m_JellySprite.CentralPoint.Body2D.velocity.y <= 2.0f && vertPushDownSpeed > 0)
 	            	{
 						m_JellySprite.AddForce(new Vector3(0, vertPushDownSpeed, 0));
 					}
-					if(currentVelocity >= -2.0f && vertPushDownSpeed < 0)
+					if(m_JellySprite.CentralPoint.Body2D.velocity.y >= -2.0f && vertPushDownSpeed < 0)
 	            	{
 						m_JellySprite.AddForce(new Vector3(0, vertPushDownSpeed, 0));
 	                }
@@ -305,7 +305,7 @@ public class LiquidMovement : MonoBehaviour {
 				        {
 				            yScale = newScale;
 							xScale = newScaleWidth;
-							transform.localScale = new Vector2(xScale,yScale);
+							transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x) * xScale, yScale, transform.localScale.z);
 						}
 			        }
 	            	transform.localScale = new Vector3(transform.localScale.x, yScale, transform.localScale.z);
@@ -336,7 +336,7 @@ public class LiquidMovement : MonoBehaviour {
 		            {
 		                reformYScale = oldScale;
 						xScale = oldScale;
-						transform.localScale = new Vector2(xScale,reformYScale);
+						transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x) * xScale, reformYScale, transform.localScale.z);
 					}
 					transform.localScale = new Vector3(transform.localScale.x, reformYScale, transform.localScale.z);
 					// Uses the x scale saved during the last squash; if no squash has happened

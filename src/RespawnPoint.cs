@@ -55,13 +55,14 @@ public class RespawnPoint : MonoBehaviour
             // store the respawn position for the camera
             Camera.main.GetComponent<CameraFollow>().FurthestRespawnPoint = this.transform.position;
             // activate vizual effect
-            if (this.GetComponent<Renderer>().material.color != this.activeColor)
+            if (this.GetComponent<Renderer>() && this.GetComponent<Renderer>().material.color != this.activeColor)
             {
                 // Re-entering the already active point skips this block, so the sound does not
                 // replay. Other points are reset to this point's default color.
                 foreach (var rp in respawnPoints)
                 {
-                    rp.GetComponent<Renderer>().material.color = defColor;
+                    if (rp.GetComponent<Renderer>())
+                        rp.GetComponent<Renderer>().material.color = defColor;
                 }
 
                 if (RespawnPointSound)
