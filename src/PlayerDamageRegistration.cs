@@ -216,9 +216,9 @@ public class PlayerDamageRegistration : MonoBehaviour {
 
 	public void ResetPlayer () {
 		// This also kills the heat, shadow-exit, shield and power-up coroutines, so their end
-		// states are restored by hand below, and a heat level's shade ends again by itself.
+		// states are restored by hand below, and a shade the player is in ends again by itself.
 		StopAllCoroutines();
-		if (isHeatLevel && InShadow)
+		if (InShadow)
 			this.getOffShadow = StartCoroutine(GetOffShadow());
 		
 		this.isImmobile = false;
