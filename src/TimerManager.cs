@@ -6,7 +6,6 @@ public class TimerManager : MonoBehaviour
     public GUIStyle guiStyle;
     public GUIStyle guiStyleBig;
     public bool timeAttackMode = false;
-    int Seconds = 0;
     [HideInInspector]
     public bool showEndTime = false;
     [HideInInspector]
@@ -24,25 +23,12 @@ public class TimerManager : MonoBehaviour
             Destroy(this);
         }
         timerRunning = true;
-        Seconds = 0;
         startTime = Time.time;
-        StartCoroutine(PlayTimer());
     }
 
     public string GetTimeString()
     {
         return string.Format("{0:00}:{1:00}:{2:0000}", minutes, seconds, fraction);
-    }
-
-    private IEnumerator PlayTimer()
-    {
-        while (true)
-        {
-            // Counts whole seconds and keeps running whatever timerRunning is. The flag only
-            // freezes the displayed values.
-            yield return new WaitForSeconds(1);
-            Seconds++;
-        }
     }
 
     // Update is called once per frame
