@@ -40,10 +40,10 @@ public class Autopilot : MonoBehaviour {
 			else
 			{
 				CFInput.ctrl.enabled = true;
-				Vector3 destOffset = destinationPoint.position;
+				Vector3 destination = destinationPoint.position;
 				// Snaps the jelly to the destination x while keeping its own height.
-				destOffset.y = player.GetComponent<LiquidMovement> ().m_JellySprite.transform.position.y;
-				player.GetComponent<LiquidMovement> ().m_JellySprite.SetPosition (destOffset, true);
+				destination.y = player.GetComponent<LiquidMovement> ().m_JellySprite.transform.position.y;
+				player.GetComponent<LiquidMovement> ().m_JellySprite.SetPosition (destination, true);
 
 				Destroy (this.gameObject);
 			}

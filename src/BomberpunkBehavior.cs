@@ -117,8 +117,8 @@ public class BomberpunkBehavior : MonoBehaviour {
 		while (true) {
 			// reach next patrol position target
 			while (transform.position.x != lastPatrolTarget.x) {
-				var y = Mathf.MoveTowards(transform.position.x, lastPatrolTarget.x, speed * Time.deltaTime);
-				transform.position = new Vector3(y, transform.position.y, transform.position.z);
+				var x = Mathf.MoveTowards(transform.position.x, lastPatrolTarget.x, speed * Time.deltaTime);
+				transform.position = new Vector3(x, transform.position.y, transform.position.z);
 				yield return null;
 			}
 			// we reach the target, march to another target

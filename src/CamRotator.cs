@@ -31,8 +31,8 @@ public class CamRotator : MonoBehaviour
 		// 2 that is 92 degrees.
 		angle = 360f / numLevels + treshold;
 		// Players past level 1 get one automatic left step on load, with a fixed 5 degree extra.
-		int i = PlayerPrefs.GetInt ("MaxLevel", 1);
-		if (i > 1) {
+		int maxLevel = PlayerPrefs.GetInt ("MaxLevel", 1);
+		if (maxLevel > 1) {
 			ShowSandbox = true;
 		}
 	}

@@ -31,13 +31,13 @@ public class Collectible {
     /// </summary>
     public static int CollectiblesToAmount (CollectiblesCollected collection)
     {
-        int num = 0;
+        int amount = 0;
         while (collection > 0)
         {
-            num += (int)(collection & (CollectiblesCollected)0x1);
+            amount += (int)(collection & (CollectiblesCollected)0x1);
             collection = (CollectiblesCollected)((int)collection >> 0x01);
         }
-        return num;
+        return amount;
     }
 
 }

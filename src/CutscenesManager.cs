@@ -9,7 +9,7 @@ public class CutscenesManager : MonoBehaviour {
 	[Tooltip("Add CutsceneAction script instances here. In the order you want them to be executed.")]
 	public CutsceneAction[] ActionExecutionOrder;
 
-	int actions;
+	int nextActionIndex;
 
 	public Button nextButton;
 
@@ -17,11 +17,11 @@ public class CutscenesManager : MonoBehaviour {
 	{
 		// Calls after the last action do nothing; the index advances only after EnableAction, so
 		// each action runs once.
-		if(actions < ActionExecutionOrder.Length)
+		if(nextActionIndex < ActionExecutionOrder.Length)
 		{   
 
-			ActionExecutionOrder[actions].EnableAction();
-			actions++; 
+			ActionExecutionOrder[nextActionIndex].EnableAction();
+			nextActionIndex++; 
 		}
 		else
 		{   

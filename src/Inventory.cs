@@ -34,11 +34,11 @@ public class Inventory : MonoBehaviour {
         }
     }
 
-    public void RemoveTexture(Texture2D item)
+    public void RemoveTexture(Texture2D tex)
     {
-        if(Textures.Contains(item))
+        if(Textures.Contains(tex))
         {
-            Textures.Remove(item);
+            Textures.Remove(tex);
         }
     }
 

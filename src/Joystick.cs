@@ -38,12 +38,12 @@ public class Joystick : MonoBehaviour {
 		sliderHandleImage = handleSlideArea.gameObject.GetComponentInChildren<Image>();
 		// Falls back to 96 when the platform reports no dpi; these half sizes are rect sizes
 		// scaled by dpi over 96, so a rect is in pixels of a 96 dpi screen.
-		float dpi = (Screen.dpi > 0 ? Screen.dpi : 96) / 96f;
+		float dpiScale = (Screen.dpi > 0 ? Screen.dpi : 96) / 96f;
 		screenWidthHalf = Screen.width * 0.5f;
-		joyWidthHalf = rectTransform.rect.width * 0.5f * dpi;
-		joyHeightHalf = rectTransform.rect.height * 0.5f * dpi;
-		joySlideAreaHalf = handleSlideArea.rect.width * 0.5f * dpi;
-		horDistBeforeMovingJoystick = rectTransform.rect.width * 0.5f * dpi;
+		joyWidthHalf = rectTransform.rect.width * 0.5f * dpiScale;
+		joyHeightHalf = rectTransform.rect.height * 0.5f * dpiScale;
+		joySlideAreaHalf = handleSlideArea.rect.width * 0.5f * dpiScale;
+		horDistBeforeMovingJoystick = rectTransform.rect.width * 0.5f * dpiScale;
 	}
 
 	void Start() {

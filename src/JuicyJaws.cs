@@ -134,13 +134,13 @@ public class JuicyJaws : MonoBehaviour {
 		else {
 			float[] angle = { -45, 0, 45 };
 
-			float direction = Direction < 0 ? 180 : 0;
+			float baseAngle = Direction < 0 ? 180 : 0;
 
 			// Against Ice the fan points downward: facing right the angles are -30, -45, -60;
 			// facing left the base is -90, giving -120, -135, -150.
 			if(PlayerControl.instance.currentState == PlayerControl.State.Ice) {
 				if(Direction < 0) {
-					direction = -90;
+					baseAngle = -90;
 				}
 
 				angle[0] = -30;
@@ -150,12 +150,12 @@ public class JuicyJaws : MonoBehaviour {
 			else if(PlayerControl.instance.currentState == PlayerControl.State.Cloud) {
 				// Against Cloud the fan is tilted 45 degrees upward: facing right the angles are
 				// 0, 45, 90.
-				direction = Direction < 0 ? 135 : 45;
+				baseAngle = Direction < 0 ? 135 : 45;
 			}
 
-			Instantiate(spitBullet, spitStartPosition.position, Quaternion.AngleAxis(angle[0] + direction, Vector3.forward));
-			Instantiate(spitBullet, spitStartPosition.position, Quaternion.AngleAxis(angle[1] + direction, Vector3.forward));
-			Instantiate(spitBullet, spitStartPosition.position, Quaternion.AngleAxis(angle[2] + direction, Vector3.forward));
+			Instantiate(spitBullet, spitStartPosition.position, Quaternion.AngleAxis(angle[0] + baseAngle, Vector3.forward));
+			Instantiate(spitBullet, spitStartPosition.position, Quaternion.AngleAxis(angle[1] + baseAngle, Vector3.forward));
+			Instantiate(spitBullet, spitStartPosition.position, Quaternion.AngleAxis(angle[2] + baseAngle, Vector3.forward));
 
 			if(spittingSound) {
 				StartCoroutine(PlaySound(0, spittingSound));

@@ -172,12 +172,12 @@ public class Phrost : MonoBehaviour, ICharControl
         //Spawn pieces
         for (int i = 0, n = 5; i < n; i++)
         {
-            GameObject gObject = Instantiate(deathParticles, transform.position, Quaternion.identity);
-            Rigidbody2D rigidbody = gObject.GetComponent<Rigidbody2D>();
+            GameObject piece = Instantiate(deathParticles, transform.position, Quaternion.identity);
+            Rigidbody2D pieceRigidBody = piece.GetComponent<Rigidbody2D>();
             // The integer Range excludes its maximum, so the sideways push is -15 to 14 and the
             // torque 5 to 9.
-            rigidbody.AddForce(new Vector2(Random.Range(-15, 15), 50));
-            rigidbody.AddTorque(Random.Range(5, 10));
+            pieceRigidBody.AddForce(new Vector2(Random.Range(-15, 15), 50));
+            pieceRigidBody.AddTorque(Random.Range(5, 10));
         }
     }
 

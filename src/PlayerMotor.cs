@@ -9,17 +9,17 @@ public class PlayerMotor : MonoBehaviour
     {
         Vector2 _inputMoveDir = VCtrlsManager.OneStick.GetVector();
         // The stick's vertical axis stays on y, which the 2D input direction keeps.
-        Vector3 vel = new Vector3(_inputMoveDir.x, _inputMoveDir.y, 0);
+        Vector3 directionVector = new Vector3(_inputMoveDir.x, _inputMoveDir.y, 0);
 
         // A zero vector is skipped, since dividing by its length would give NaN.
-        if (vel != Vector3.zero)
+        if (directionVector != Vector3.zero)
         {
             // Get the length of the directon vector and then normalize it
             // Dividing by the length is cheaper than normalizing when we already have the length anyway
-            float directionLength = vel.magnitude;
+            float directionLength = directionVector.magnitude;
             // Example: half deflection (0.5) gives a final length of 0.25; full deflection stays
             // 1.
-            vel = vel / directionLength;
+            directionVector = directionVector / directionLength;
 
             // Make sure the length is no bigger than 1
             directionLength = Mathf.Min(1, directionLength);
@@ -29,10 +29,10 @@ public class PlayerMotor : MonoBehaviour
             directionLength = directionLength * directionLength;
 
             // Multiply the normalized direction vector by the modified length
-            vel = vel * directionLength;
+            directionVector = directionVector * directionLength;
         }
 
-        this.inputMoveDirection = vel;
+        this.inputMoveDirection = directionVector;
     }
 
     private void OnGUI()

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class ResetProgress : MonoBehaviour 
 {
-	private TouchController cs;
+	private TouchController touchController;
 	
 	void Start () 
 	{
 		if(GetComponent<TouchController>())
 		{
-			cs = GetComponent<TouchController>();
+			touchController = GetComponent<TouchController>();
 		}
 		else
 		{
@@ -19,7 +19,7 @@ public class ResetProgress : MonoBehaviour
 	void Update () 
 	{
 		//fair warning - this is going to reset all your progress
-		if(cs.GetButtonDown("ResetProgress")) 
+		if(touchController.GetButtonDown("ResetProgress")) 
 		{
 			// Deletes every PlayerPrefs key, not only level progress, and it cannot be undone.
 			PlayerPrefs.DeleteAll();

@@ -114,10 +114,10 @@ public class Stamina
 		if (generatedStamina == 0)
 			return;
 		
-		int addableStamina = _value;
+		int currentStamina = _value;
 		int remainingSeconds = 0;
 		
-		if (generatedStamina < (MaxStamina-addableStamina))
+		if (generatedStamina < (MaxStamina-currentStamina))
 		{
 			//1 more stamina point can be generated, so store remaining time which is not sufficient to generate stamina, and will be used next time
 			timePassed = timePassed.Subtract(new TimeSpan(generatedStamina * GenerationDelay.Ticks));
@@ -128,7 +128,7 @@ public class Stamina
 		
 		// Never exceeds MaxStamina. For example, 70 minutes at 3 stamina generates 7, but only 3
 		// are added.
-		int giveableStamina = Mathf.Clamp(generatedStamina, 0, MaxStamina-addableStamina);
+		int giveableStamina = Mathf.Clamp(generatedStamina, 0, MaxStamina-currentStamina);
 		_value += giveableStamina;
 		StoreGoods.Stamina.Give(giveableStamina);
 		GameAnalyticsSDK.GameAnalytics.NewResourceEvent(GameAnalyticsSDK.GA_Resource.GAResourceFlowType.GAResourceFlowTypeSource, "CurrencyStamina", giveableStamina, "collected", string.Empty);

@@ -68,10 +68,10 @@ public class StaminaBar : MonoBehaviour {
 			staminaText.text = staminaValue > -1 ? staminaValue.ToString() : Stamina.Value.ToString();
 		}
 		// Timer
-		System.TimeSpan remainingTS = Stamina.GetRegenerationTime();
+		System.TimeSpan elapsedTS = Stamina.GetRegenerationTime();
 		// Time left until the next point: GenerationDelay minus the value from
 		// GetRegenerationTime. For example, a 5:00 delay and 3:20 returned show 1:40.
-		System.TimeSpan timeRemainingToStaminaIncrease = Stamina.GenerationDelay - remainingTS;
+		System.TimeSpan timeRemainingToStaminaIncrease = Stamina.GenerationDelay - elapsedTS;
 
 		timerText.text = string.Format("{0:0}:{1:00}", timeRemainingToStaminaIncrease.Minutes, timeRemainingToStaminaIncrease.Seconds);
 		// A NetworkTime year of 1 (the DateTime default) is treated as having no network time. In

@@ -100,7 +100,7 @@ public class StoreScreen : MonoBehaviour {
 			Seeds.Instance.RequestInAppMessage();
 	}
 
-	void OnSeedsLinkArrived(string obj)
+	void OnSeedsLinkArrived(string link)
 	{
 		// Any arriving link, whatever its content, calls Buy on the 150 StarCoin pack.
 		StoreGoods.HUNDREDFIFTY_STARCOINS_PACK.Buy("150StarCoins pack purchased");

@@ -20,7 +20,7 @@ public class StoryCutscene : MonoBehaviour {
     public bool changeScene = false;
     public string NextScene;
 
-    TouchController cs;
+    TouchController touchController;
 
     Color start;
     Color end;
@@ -50,18 +50,18 @@ public class StoryCutscene : MonoBehaviour {
         numDivs = guiTextures.Length;
 
         if (GetComponent<TouchController>())
-            cs = GetComponent<TouchController>();
+            touchController = GetComponent<TouchController>();
         else
             Debug.LogError("Cutscene gameobject needs CF touchcontroller!");
     }
 
     void Update() {
-        if (!cs)
+        if (!touchController)
             return;
 
         // pressedButton makes Skip act once, since the scene load or destroy happens after this
         // frame.
-        if (!pressedButton && cs.GetButtonDown("Skip")) {
+        if (!pressedButton && touchController.GetButtonDown("Skip")) {
             Camera.main.GetComponent<CameraFollow>().enabled = true;
             CFInput.ctrl.enabled = true;
             Camera.main.orthographic = false;
@@ -128,8 +128,8 @@ public class StoryCutscene : MonoBehaviour {
                 Camera.main.GetComponent<CameraFollow>().enabled = false;
                 CFInput.ctrl.enabled = false;
 
-                cs.GetZone("SKIP").Enable();
-                cs.GetZone("SKIP").Show();
+                touchController.GetZone("SKIP").Enable();
+                touchController.GetZone("SKIP").Show();
 
                 Camera.main.orthographic = true;
 
@@ -201,8 +201,8 @@ public class StoryCutscene : MonoBehaviour {
         }
 
         // Skip is hidden only here; the Skip path in Update leaves the zone as is.
-        cs.GetZone("SKIP").Disable();
-        cs.GetZone("SKIP").Hide();
+        touchController.GetZone("SKIP").Disable();
+        touchController.GetZone("SKIP").Hide();
         Camera.main.GetComponent<CameraFollow>().enabled = true;
         CFInput.ctrl.enabled = true;
         Camera.main.orthographic = false;
