@@ -110,7 +110,7 @@ public class BlobbyDick : MonoBehaviour {
 	IEnumerator PlaySound(float delay, AudioClip sound) {
 		yield return new WaitForSeconds(delay);
 		AudioManager.Instance.SoundSource.PlayOneShot(sound, 0.1f);
-		if (sound == (AudioClip)growlSound) {
+		if (sound == growlSound) {
 			yield return new WaitForSeconds(sound.length);
 			growlingAllowed = true;
 		}

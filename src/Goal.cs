@@ -135,9 +135,8 @@ public class Goal : MonoBehaviour {
 					
 				// This runs after the scene change has been started, so stars are saved on both
 				// paths.
-				string levelStr = levelString;
 				starsTotal = CalculateStarsScore(levelTotalPickUps);
-				PlayerPrefs.SetInt(levelStr + "_stars", starsTotal);
+				PlayerPrefs.SetInt(levelString + "_stars", starsTotal);
 				if(achievementManager)
 				{
 					achievementManager.AddProgressToAchievement("Junior Blob", 1f);

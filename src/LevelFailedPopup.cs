@@ -9,7 +9,7 @@ public class LevelFailedPopup : MonoBehaviour
 
 	private void Awake() 
 	{
-		((RectTransform)GetComponent<RectTransform>()).localPosition = Vector3.zero;
+		GetComponent<RectTransform>().localPosition = Vector3.zero;
 		gameObject.SetActive(false);
 	}
 

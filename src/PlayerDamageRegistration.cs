@@ -81,7 +81,7 @@ public class PlayerDamageRegistration : MonoBehaviour {
 
 			_health = value;
 			if (healthBar)
-				healthBar.Value = (int)value;
+				healthBar.Value = value;
 			// Health can go below zero on a 2-point hit, so death is tested with <= rather than
 			// ==.
 			if (_health <= 0) {

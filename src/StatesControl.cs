@@ -33,8 +33,7 @@ public class StatesControl : MonoBehaviour
         
         PlayerControl.instance.Stats.OnItemCollected += OnPlayerCollectedItem;
 
-        RectTransform r = StatesButton.GetComponent<RectTransform>();
-        Rect rect = r.rect;
+        Rect rect = StatesButton.GetComponent<RectTransform>().rect;
         Vector3 worldPoint = StatesButton.transform.position;
         float diameter = rect.height * StatesButton.transform.lossyScale.y;
         // This builds a square with side equal to the button's scaled height, centred on the

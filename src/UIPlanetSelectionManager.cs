@@ -20,9 +20,7 @@ public class UIPlanetSelectionManager : MonoBehaviour {
   void Start() {
     CameraFade.StartAlphaFade( Color.black, true, 1f, 0f );
 
-    int PlanetButtonsLength = PlanetButtons.Length;
-
-    buttonDistances = new float[PlanetButtonsLength];
+    buttonDistances = new float[PlanetButtons.Length];
 
     // The spacing comes from the first two buttons, so at least two evenly spaced buttons are
     // required.

@@ -202,7 +202,7 @@ public class Whalter : MonoBehaviour, ICharControl {
 
 	public void AddExternalForce(Vector2 force, bool limitSpeed = false) {
 		if(Time.timeScale == 0) return;
-		jellySprite.AddForce((Vector2)force * Time.deltaTime / Time.timeScale, true);
+		jellySprite.AddForce(force * Time.deltaTime / Time.timeScale, true);
 	}
 
 	public void ActivateShadow(bool activate = true) {
