@@ -76,7 +76,7 @@ public class StaminaBar : MonoBehaviour {
 		timerText.text = string.Format("{0:0}:{1:00}", timeRemainingToStaminaIncrease.Minutes, timeRemainingToStaminaIncrease.Seconds);
 		// A NetworkTime year of 1 (the DateTime default) is treated as having no network time. In
 		// that case the countdown is hidden and, unless premium, the offline icon is shown.
-		regenTimer.SetActive(Stamina.Value < 6 && Singleton<NetworkTime>.Instance.Now.Year != 1);
+		regenTimer.SetActive(Stamina.Value < Stamina.MaxStamina && Singleton<NetworkTime>.Instance.Now.Year != 1);
 		noNetworkIconAnimator.gameObject.SetActive(!Stamina.IsPremiumMode && Singleton<NetworkTime>.Instance.Now.Year == 1);
 		lastTimer = timer = (float)timeRemainingToStaminaIncrease.TotalSeconds;
 	}
