@@ -41,7 +41,7 @@ public class EngineTrigger : MonoBehaviour
 	}
 	private bool _isLocked;
 
-	private bool isActived;
+	private bool isActivated;
 	private bool isCoolingDown;
 	private bool canBeTriggered = true;
 
@@ -64,7 +64,7 @@ public class EngineTrigger : MonoBehaviour
 
 	public void ResetButton()
 	{
-		isActived = false;
+		isActivated = false;
 		canBeTriggered = true;
 		if (animator)
 		{
@@ -76,7 +76,7 @@ public class EngineTrigger : MonoBehaviour
 		}
 		if (TargetEngine && OnActivate != null)
 		{
-			OnActivate(TargetEngine, isActived);
+			OnActivate(TargetEngine, isActivated);
 		}
 	}
 
@@ -84,7 +84,7 @@ public class EngineTrigger : MonoBehaviour
 	{
 		canBeTriggered = false;
 		// Toggles, so on-off buttons turn the engine off on the second press.
-		isActived = !isActived;
+		isActivated = !isActivated;
 
 		if (triggerSound)
 		{
@@ -98,19 +98,19 @@ public class EngineTrigger : MonoBehaviour
 
 		if (PowerLed)
 		{
-			PowerLed.SetActive(isActived);
+			PowerLed.SetActive(isActivated);
 		}
 
 		if (TargetEngine && OnActivate != null)
 		{
-			OnActivate(TargetEngine, isActived);
+			OnActivate(TargetEngine, isActivated);
 		}
 	}
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
 		// Locked buttons and latched one-shot buttons ignore both enter and exit.
-		if (IsLocked || (isActived && !IsOnOffType) || other.gameObject.tag != "Player")
+		if (IsLocked || (isActivated && !IsOnOffType) || other.gameObject.tag != "Player")
 		{
 			return;
 		}
@@ -127,7 +127,7 @@ public class EngineTrigger : MonoBehaviour
 
 	void OnTriggerExit2D(Collider2D other)
 	{
-		if (IsLocked || (isActived && !IsOnOffType) || other.gameObject.tag != "Player")
+		if (IsLocked || (isActivated && !IsOnOffType) || other.gameObject.tag != "Player")
 		{
 			return;
 		}

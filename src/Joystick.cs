@@ -109,10 +109,10 @@ public class Joystick : MonoBehaviour {
 		}
 
 		Vector2 pos = pointerData.position;
-		float distTochSlider = pos.x - rectTransform.position.x;
+		float distTouchSlider = pos.x - rectTransform.position.x;
 		// The handle value is the horizontal distance over the half slide width, e.g. 50 over 100
 		// gives 0.5; the slider clamps it to its own range.
-		slider.value = distTochSlider / joySlideAreaHalf;
+		slider.value = distTouchSlider / joySlideAreaHalf;
 
 		if(Mathf.Abs(slider.value) == 1) {
 			sliderHandleImage.color = handleColorMaxed;
@@ -122,8 +122,8 @@ public class Joystick : MonoBehaviour {
 
 		// Once the finger goes past the slide area plus this extra margin, the joystick follows it
 		// by the excess on that side.
-		float horOffset = Mathf.Abs(distTochSlider) - joySlideAreaHalf - horDistBeforeMovingJoystick;
-		horOffset = horOffset > 0 ? horOffset * Mathf.Sign(distTochSlider) : 0 ;
+		float horOffset = Mathf.Abs(distTouchSlider) - joySlideAreaHalf - horDistBeforeMovingJoystick;
+		horOffset = horOffset > 0 ? horOffset * Mathf.Sign(distTouchSlider) : 0 ;
 
 		float x = Mathf.Clamp(rectTransform.position.x + horOffset, 0f + joyWidthHalf + 10f, screenWidthHalf - joyWidthHalf);
 		float y = Mathf.Clamp(pos.y + sliderVerticalOffset, 0f + joyHeightHalf, Screen.height - joyHeightHalf);

@@ -44,11 +44,11 @@ public class UIPlanetSelectionManager : MonoBehaviour {
     if(!isDragging) {
       // The target is the panel x that centers the closest button. With spacing 600, button 2
       // gives -1200.
-      MoveTowawardsCenter(closestButton * -spaceBetweenPlanets);
+      MoveTowardsCenter(closestButton * -spaceBetweenPlanets);
     }
   }
 
-  void MoveTowawardsCenter(int pos) { 
+  void MoveTowardsCenter(int pos) { 
     // This eases toward the target. At 60 fps with snapSpeed 20 it covers about a third of the gap
     // per frame; Lerp clamps factors above 1.
     float newX = Mathf.Lerp(ScrollPanel.anchoredPosition.x, pos, Time.deltaTime * snapSpeed);
