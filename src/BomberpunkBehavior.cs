@@ -239,12 +239,12 @@ public class BomberpunkBehavior : MonoBehaviour {
 			for (var i = 0; i < 8; i++) {
 				int index = UnityEngine.Random.Range(0, 2);
 				if (index == 0) {
-					var deathParts = (GameObject)Instantiate(deathBolt, transform.position, Quaternion.identity);
+					var deathParts = Instantiate(deathBolt, transform.position, Quaternion.identity);
 					var rigidbody = deathParts.GetComponent<Rigidbody2D>();
 					rigidbody.AddForce(new Vector2(UnityEngine.Random.Range(-50, 50), UnityEngine.Random.Range(0, 50)));
 					rigidbody.AddTorque(UnityEngine.Random.Range(-10, 10));
 				} else {
-					var deathParts2 = (GameObject)Instantiate(deathBolt2, transform.position, Quaternion.identity);
+					var deathParts2 = Instantiate(deathBolt2, transform.position, Quaternion.identity);
 					var rigidbody = deathParts2.GetComponent<Rigidbody2D>();
 					rigidbody.AddForce(new Vector2(UnityEngine.Random.Range(-50, 50), UnityEngine.Random.Range(0, 50)));
 					rigidbody.AddTorque(UnityEngine.Random.Range(-10, 10));

@@ -132,7 +132,7 @@ public class Death : MonoBehaviour {
 		// upward force is 50 and torque is 3 to 49.
 		for (int i = 0; i < 8; i++)
 		{
-			GameObject gb = (GameObject) Instantiate (iceDeathPartObj, transform.position, Quaternion.identity);
+			GameObject gb = Instantiate (iceDeathPartObj, transform.position, Quaternion.identity);
 			Rigidbody2D rb = gb.GetComponent<Rigidbody2D>();
 			Physics2D.IgnoreLayerCollision (18, 8); //tiles
 			Physics2D.IgnoreLayerCollision (14, 8); //arrows
@@ -148,7 +148,7 @@ public class Death : MonoBehaviour {
 	{
 		for (int i = 0; i < 8; i++)
 		{
-			GameObject gb = (GameObject) Instantiate (liquidDeathPartObj, transform.position, Quaternion.identity);
+			GameObject gb = Instantiate (liquidDeathPartObj, transform.position, Quaternion.identity);
 			Rigidbody2D rb = gb.GetComponent<Rigidbody2D>();
 			Physics2D.IgnoreLayerCollision (18, 8); //tiles
 			Physics2D.IgnoreLayerCollision (14, 8);  //arrows

@@ -16,7 +16,7 @@ public class HighScoreScreen : MonoBehaviour
             int rank = 0;
             foreach (var player in HighScores.players)
             {
-                var eachPanel = (GameObject)Instantiate(scorePanelPrefab, origin, Quaternion.identity);
+                var eachPanel = Instantiate(scorePanelPrefab, origin, Quaternion.identity);
                 eachPanel.transform.SetParent(scorePanel.transform);
                 eachPanel.transform.localScale = new Vector3(1, 1, 1);
                 eachPanel.transform.FindChild("RankText").GetComponent<Text>().text = "" + (rank + 1) + ".";

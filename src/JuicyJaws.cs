@@ -240,12 +240,12 @@ public class JuicyJaws : MonoBehaviour {
 				int which = Random.Range(0, 2);
 
 				if(which == 0) {
-					GameObject piece = (GameObject)Instantiate(deathBolt, transform.position, Quaternion.identity);
+					GameObject piece = Instantiate(deathBolt, transform.position, Quaternion.identity);
 					Rigidbody2D pieceRigidBody = piece.GetComponent<Rigidbody2D>();
 					pieceRigidBody.AddForce(new Vector2(Random.Range(-50 , 50), Random.Range(0, 50)));
 					pieceRigidBody.AddTorque(Random.Range(-10, 10));
 				} else {
-					GameObject piece = (GameObject)Instantiate(deathBolt2, transform.position, Quaternion.identity);
+					GameObject piece = Instantiate(deathBolt2, transform.position, Quaternion.identity);
 					Rigidbody2D pieceRigidBody = piece.GetComponent<Rigidbody2D>();
 					pieceRigidBody.AddForce(new Vector2(Random.Range(-50 , 50), Random.Range(0, 50)));
 					pieceRigidBody.AddTorque(Random.Range(-10, 10));

@@ -306,17 +306,17 @@ public class PlayerDamageRegistration : MonoBehaviour {
 		{
 			if (isShielded && !ignoreShield && PlayerControl.instance.currentState == PlayerControl.State.Ice)
 			{
-				GameObject breakParticle = (GameObject)Instantiate(shieldBreakObj, spawnPos, Quaternion.identity);
+				GameObject breakParticle = Instantiate(shieldBreakObj, spawnPos, Quaternion.identity);
 			}
 			else
 			{
-				GameObject damageParticle = (GameObject)Instantiate(hpMinusObj, spawnPos, Quaternion.identity);
+				GameObject damageParticle = Instantiate(hpMinusObj, spawnPos, Quaternion.identity);
 			}
 		}
 
 		if (damage == 2)
 		{
-			GameObject damageParticle2 = (GameObject)Instantiate(hpMinusObj2, spawnPos, Quaternion.identity);
+			GameObject damageParticle2 = Instantiate(hpMinusObj2, spawnPos, Quaternion.identity);
 		}
 
 		// The shield absorbs the whole hit only in Ice state. ignoreShield (heat damage) goes
@@ -348,7 +348,7 @@ public class PlayerDamageRegistration : MonoBehaviour {
         {
             if(hpPlusObj)
             {
-                GameObject hpPlus = (GameObject)Instantiate(hpPlusObj, PlayerControl.instance.CurrentCharControl.Position, Quaternion.identity);
+                GameObject hpPlus = Instantiate(hpPlusObj, PlayerControl.instance.CurrentCharControl.Position, Quaternion.identity);
             }
         }
 

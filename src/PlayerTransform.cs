@@ -27,7 +27,7 @@ public class PlayerTransform : MonoBehaviour
 	public void TransformToIce()
 	{
 		
-		GameObject newPrefab = (GameObject) Instantiate (icePlayerPrefab, transform.position, transform.rotation);
+		GameObject newPrefab = Instantiate (icePlayerPrefab, transform.position, transform.rotation);
 		
 		// No Rigidbody2D here means the current form is jelly, whose velocity lives on the
 		// JellySprite central point.
@@ -51,7 +51,7 @@ public class PlayerTransform : MonoBehaviour
 	public void TransformToLiquid()
 	{
 		
-		GameObject newPrefab = (GameObject) Instantiate (liquidPlayerPrefab, transform.position, Quaternion.identity);
+		GameObject newPrefab = Instantiate (liquidPlayerPrefab, transform.position, Quaternion.identity);
 		
 		// Only a rigidbody form hands its velocity on; a jelly turning into jelly again starts at
 		// rest.
@@ -82,7 +82,7 @@ public class PlayerTransform : MonoBehaviour
 	public void TransformToCloud()
 	{
 		
-		GameObject newPrefab = (GameObject) Instantiate (cloudPlayerPrefab, transform.position, Quaternion.identity);
+		GameObject newPrefab = Instantiate (cloudPlayerPrefab, transform.position, Quaternion.identity);
 		
 		
 		// Cloud keeps a fifth of the speed, e.g. (10, -5) becomes (2, -1).

@@ -71,7 +71,7 @@ public class PoisonPipe : MonoBehaviour {
 
 		if(poisonBulletPrefab != null)
 		{
-			GameObject bullet = (GameObject)Instantiate(poisonBulletPrefab, bulletStartPos.position, Quaternion.identity);
+			GameObject bullet = Instantiate(poisonBulletPrefab, bulletStartPos.position, Quaternion.identity);
 			PoisonBullet script = bullet.GetComponent<PoisonBullet>();
 			script.IsReflectable = false;
 			// A -90 degree rotation (270 in Euler angles, whichever sign the quaternion is stored with)
