@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 public class TimerManager : MonoBehaviour
@@ -41,12 +40,13 @@ public class TimerManager : MonoBehaviour
         if (timerRunning)
         {
             // All three fields come from the time since Start, as one clock.
-            int timeInSeconds = (int)(Time.time - startTime);
+            float elapsed = Time.time - startTime;
+            int timeInSeconds = (int)elapsed;
             // For example, 125 s gives 2 and 5, shown as 02:05.
             minutes = timeInSeconds / 60;
             seconds = timeInSeconds % 60;
             // The last field is the rest of that time. For example, 12.3456 s gives 3456.
-            fraction = (int)((Time.time - startTime) * 10000) % 10000;
+            fraction = (int)(elapsed * 10000) % 10000;
         }
 
         // Once timerRunning is false, this label keeps the values from the last update.
